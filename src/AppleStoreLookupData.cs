@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Shape of the lookup response read with JsonUtility.
+/// </summary>
+[Serializable]
+public class AppleStoreLookupData {
+        public AppleStoreAppData[] results;
+}
