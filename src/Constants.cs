@@ -154,3 +154,19 @@ public enum StandSize
 	X90,
 	X162
 }
+
+/// <summary>
+/// The banner editor's tutorial steps: step 38 in the stand editor opens the banner editor, and
+/// Banner_8 is back in the stand editor.
+/// </summary>
+public enum TutorialStep
+{
+	Banner_1 = 39,
+	Banner_2,
+	Banner_3,
+	Banner_4,
+	Banner_5,
+	Banner_6,
+	Banner_7,
+	Banner_8
+}

@@ -4,7 +4,6 @@ using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
-using GameSparks.RT;
 using UnityEngine;
 
 /// <summary>

@@ -22,7 +22,7 @@ public class MaterialButton : MonoBehaviour {
 	/// An unavailable item shows its "Buy" child, and clicking it goes to UnavailableItemClicked
 	/// whatever level was passed.
 	/// </summary>
-	public void SetItemAvailability (bool isAvailable, ItemLevel itemLevel) {
+	public void SetItemAvailability (bool isAvailable, ItemLevel itemLevel = ItemLevel.Generic) {
 		Transform buy = transform.FindChild ("Buy");
 		if (buy != null) {
 			buy.gameObject.SetActive (!isAvailable);

@@ -25,8 +25,8 @@ public class RailingData {
 	}
 
 	private static int GetRailingSpaces (StandSize standSize) {
-		// The X81 stand has 17 railing spaces; every other size has 20.
-		int spaces = (standSize == StandSize.X81) ? 17 : 20;
+		// The X90 stand has 17 railing spaces; every other size has 20.
+		int spaces = (standSize == StandSize.X90) ? 17 : 20;
 		return spaces;
 	}
 

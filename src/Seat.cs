@@ -118,10 +118,9 @@ public class Seat : MonoBehaviour {
 
 	private void AssignMaterialForLimit (MaterialType materialType, int incrementBy = 1) {
 		if (materialType == MaterialType.PyroBanner) {
-			// Pyro banner seats are counted under their own material types, chosen by the seat's
-			// position.
+			// Pyro banner seats count as smoke cans or flares, chosen by the seat's position.
 			bool isSmokeCanSeat = IsPyroBannerSmokeCanSeat (standEditor.standManager.StandSize, transform.GetSiblingIndex ());
-			materialType = isSmokeCanSeat ? MaterialType.PyroBannerSmokeCanMaterial : MaterialType.PyroBannerMaterial;
+			materialType = isSmokeCanSeat ? MaterialType.SmokeCan : MaterialType.FlareColor;
 		}
 		standEditor.AssignMaterialForLimit (materialType, incrementBy);
 	}

@@ -811,7 +811,7 @@ public class StandEditor : MonoBehaviour
 		return materialButtons;
 	}
 
-	public static void ClearTransformChildren(Transform parent, int numToLeave, bool leaveLastSiblings = true)
+	public static void ClearTransformChildren(Transform parent, int numToLeave = 0, bool leaveLastSiblings = true)
 	{
 		// Children are detached before Destroy because Destroy takes effect at end of frame, and
 		// new buttons added in the same frame would otherwise count the dying ones in childCount
@@ -969,7 +969,7 @@ public class StandEditor : MonoBehaviour
 			rectTransform.anchoredPosition = position;
 
 			BannerButton bannerButton = btn.GetComponent<BannerButton>();
-			ItemLevel itemLevel = columnIndex == 0 ? ItemLevel.Generic : ItemLevel.Pack;
+			ItemLevel itemLevel = columnIndex == 0 ? ItemLevel.Generic : ItemLevel.Custom;
 			bannerButton.SetItemLevel(itemLevel);
 
 			Transform editButtonTransform = btn.transform.FindChild("Edit");
@@ -1206,7 +1206,7 @@ public class StandEditor : MonoBehaviour
 			yPos -= height;
 
 			MaterialButton materialButton = btn.GetComponent<MaterialButton>();
-			ItemLevel itemLevel = columnIndex == 0 ? ItemLevel.Generic : ItemLevel.Pack;
+			ItemLevel itemLevel = columnIndex == 0 ? ItemLevel.Generic : ItemLevel.Custom;
 			materialButton.SetItemLevel(itemLevel);
 
 			Transform editButtonTransform = btn.transform.FindChild("Edit");

@@ -210,9 +210,9 @@ public class StandManager : MonoBehaviour
     /// </summary>
     private void SetupRailings()
     {
-        // The small X55 stand has no top railing, so the top railing transform stays unset and
+        // The small X90 stand has no top railing, so the top railing transform stays unset and
         // must not be coloured there.
-        if (standSize != StandSize.X55)//Top railing in small stand isn't needed
+        if (standSize != StandSize.X90)//Top railing in small stand isn't needed
         {
             topRailingTransform = standRT.FindChild("Railing Top");
             ColorRailing(true, -1);
@@ -352,8 +352,8 @@ public class StandManager : MonoBehaviour
             }
         }
 
-        // As in setup, X55 has no top railing, so only its bottom railing is cleared.
-        if (standSize != StandSize.X55)//Top railing in small stand isn't needed
+        // As in setup, X90 has no top railing, so only its bottom railing is cleared.
+        if (standSize != StandSize.X90)//Top railing in small stand isn't needed
         {
             topRailingData.ClearBanners();
             ColorRailing(true, -1);

@@ -43,8 +43,8 @@ public class TifoDownload : MonoBehaviour {
                 // The view scene is told to return to search when it is left.
                 TifoView.Setup(Scenes.TifoSearch, tifoData.GetTifoId());
 
-                // Any stand size other than One goes to the X162 view.
-                int game = tifoData.GetStandSize() == StandSize.One ? Scenes.TifoViewX90 : Scenes.TifoViewX162;
+                // Any stand size other than X90 goes to the X162 view.
+                int game = tifoData.GetStandSize() == StandSize.X90 ? Scenes.TifoViewX90 : Scenes.TifoViewX162;
                 LoadingScreen.SetSceneToLoad(game);
                 Scenes.LoadScene(Scenes.LoadingScreen);
         }
