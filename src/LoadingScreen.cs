@@ -46,8 +46,9 @@ public class LoadingScreen : MonoBehaviour
 
 	public void SetProgress(float progress)
 	{
-		// Ignores updates smaller than 1%, and any decrease, so the text only moves forward.
-		if (progress - currentProgress > 0.01f)
+		// Ignores updates smaller than 1%, and any decrease, so the text only moves forward; the
+		// end always shows, so the text reaches 100%.
+		if (progress - currentProgress > 0.01f || progress == 1f)
 		{
 			currentProgress = progress;
 			int percentage = Mathf.RoundToInt(currentProgress * 100f);

@@ -1,21 +1,83 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
 
-/// <summary>Every test starts from a fresh world, fresh game statics and an empty data folder.</summary>
+/// <summary>
+/// Every test starts from a fresh world, fresh game statics and an empty data folder. Scenes are
+/// built by the builders registered for their index, as the host does when a scene loads.
+/// </summary>
 public abstract class GameTest : IDisposable
 {
 	protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "tifo-tests", Guid.NewGuid().ToString("N"));
+	protected readonly Dictionary<int, Action> SceneBuilders = new Dictionary<int, Action>();
+	protected MainMenu Menu;
+	protected Text LoadingText;
+	protected readonly List<string> SceneLoads = new List<string>();
 
 	protected GameTest()
 	{
+		SceneBuilders[Scenes.MainMenu] = () => Menu = StartScenes.BuildMainMenu();
+		SceneBuilders[Scenes.LoadingScreen] = BuildLoadingScreen;
+		NewRun();
+	}
+
+	/// <summary>A new run of the game on the same data folder, as a later launch would be.</summary>
+	protected void NewRun()
+	{
 		Player.Reset(typeof(MainMenu).Assembly);
 		Player.SetDataFolders(DataPath, Path.Combine(DataPath, "StreamingAssets"));
+		StartScenes.RegisterPrefabs();
+		SceneManager.sceneLoaded += (scene, mode) =>
+		{
+			SceneLoads.Add(scene.buildIndex + " " + mode);
+			if (SceneBuilders.TryGetValue(scene.buildIndex, out Action build))
+			{
+				build();
+			}
+		};
+	}
+
+	/// <summary>Starts the game from Splash and runs until the main menu has started.</summary>
+	protected MainMenu Launch(Action beforeStart = null)
+	{
+		NewRun();
+		beforeStart?.Invoke();
+		Menu = null;
+		Player.Build(StartScenes.BuildSplash);
+		Assert.True(Player.RunUntil(() => Menu != null));
+		Player.Frame();
+		return Menu;
+	}
+
+	/// <summary>A component on an inactive object, for calling a handler outside its scene.</summary>
+	protected static T Inactive<T>() where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		return go.AddComponent<T>();
+	}
+
+	protected static int ActiveScene
+	{
+		get { return SceneManager.GetActiveScene().buildIndex; }
+	}
+
+	void BuildLoadingScreen()
+	{
+		LoadingScreen loadingScreen = new GameObject("Loading Screen").AddComponent<LoadingScreen>();
+		LoadingText = StartScenes.Child(loadingScreen.gameObject, "Progress", typeof(Text)).GetComponent<Text>();
+		loadingScreen.loadingProgressText = LoadingText;
 	}
 
 	public void Dispose()
 	{
+		List<Exception> errors = new List<Exception>(Player.Errors);
 		Player.Reset();
 		Directory.Delete(DataPath, true);
+		Assert.Empty(errors);
 	}
 }
