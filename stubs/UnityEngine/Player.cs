@@ -103,6 +103,9 @@ namespace UnityEngine
 			Resources.Clear();
 			Time.time = 0f;
 			Time.frameCount = 0;
+			Time.deltaTime = 1f / 60f;
+			Screen.width = 1920;
+			Screen.height = 1080;
 			Input.Clear();
 			Errors.Clear();
 			OpenedUrls.Clear();
