@@ -31,6 +31,12 @@ public static class StartScenes
 	public static void BuildSplash()
 	{
 		new GameObject("Splash", typeof(Splash));
+		BuildServices();
+	}
+
+	/// <summary>The services of the Splash scene, which later scenes reach through their singletons.</summary>
+	public static void BuildServices()
+	{
 		new GameObject("GoogleAnalytics", typeof(GoogleAnalyticsV4));
 		GameObject audio = new GameObject("AudioManager");
 		audio.AddComponent<AudioManager>().buttonTapClip = Resources.Load<AudioClip>("Audio/Button Tap");

@@ -15,6 +15,7 @@ public abstract class GameTest : IDisposable
 	protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "tifo-tests", Guid.NewGuid().ToString("N"));
 	protected readonly Dictionary<int, Action> SceneBuilders = new Dictionary<int, Action>();
 	protected MainMenu Menu;
+	protected StandEditor Editor;
 	protected Text LoadingText;
 	protected readonly List<string> SceneLoads = new List<string>();
 
@@ -22,6 +23,7 @@ public abstract class GameTest : IDisposable
 	{
 		SceneBuilders[Scenes.MainMenu] = () => Menu = StartScenes.BuildMainMenu();
 		SceneBuilders[Scenes.LoadingScreen] = BuildLoadingScreen;
+		SceneBuilders[Scenes.StandEditor] = () => Editor = EditorScenes.BuildStandEditor();
 		NewRun();
 	}
 
@@ -31,6 +33,7 @@ public abstract class GameTest : IDisposable
 		Player.Reset(typeof(MainMenu).Assembly);
 		Player.SetDataFolders(DataPath, Path.Combine(DataPath, "StreamingAssets"));
 		StartScenes.RegisterPrefabs();
+		EditorScenes.RegisterStandEditorPrefabs();
 		SceneManager.sceneLoaded += (scene, mode) =>
 		{
 			SceneLoads.Add(scene.buildIndex + " " + mode);
@@ -51,6 +54,30 @@ public abstract class GameTest : IDisposable
 		Assert.True(Player.RunUntil(() => Menu != null));
 		Player.Frame();
 		return Menu;
+	}
+
+	/// <summary>Marks the game as opened before, so the main menu starts no tutorial.</summary>
+	protected static void LaterLaunch()
+	{
+		PlayerPrefs.SetInt("First Open", 1);
+		PlayerPrefs.SetInt("CreatedStagedTifosList", 1);
+	}
+
+	/// <summary>Starts the services that the Splash scene holds, without leaving the current scene.</summary>
+	protected static void StartServices()
+	{
+		Player.Build(StartScenes.BuildServices);
+		Player.Frame();
+	}
+
+	/// <summary>Opens the stand editor on a stand, coming from the given screen, and runs its Start.</summary>
+	protected StandEditor OpenStandEditor(StandSize size, int previousScreen = 1)
+	{
+		StandEditor.SetStandSize(size);
+		StandEditor.SetPreviousScreen(previousScreen);
+		Scenes.LoadScene(Scenes.StandEditor);
+		Player.Frame(2);
+		return Editor;
 	}
 
 	/// <summary>A component on an inactive object, for calling a handler outside its scene.</summary>

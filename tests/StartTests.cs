@@ -10,12 +10,6 @@ public class StartTests : GameTest
 		return typeof(T).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 	}
 
-	void LaterLaunch()
-	{
-		PlayerPrefs.SetInt("First Open", 1);
-		PlayerPrefs.SetInt("CreatedStagedTifosList", 1);
-	}
-
 	[Fact]
 	public void SplashStartsTheServicesThenTheMenuAndANotificationOpensTifosTV()
 	{

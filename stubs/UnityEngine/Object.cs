@@ -335,6 +335,10 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
+		/// <summary>
+		/// Without includeInactive, children switched off (and what is under them) are left out;
+		/// the inactivity of this object's own parents does not count.
+		/// </summary>
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> found = new List<T>();
@@ -344,14 +348,13 @@ namespace UnityEngine
 
 		static void Collect<T>(Transform t, bool includeInactive, List<T> found)
 		{
-			if (!includeInactive && !t.gameObject.activeInHierarchy)
-			{
-				return;
-			}
 			found.AddRange(t.gameObject.GetComponents<T>());
 			foreach (Transform child in t.children.ToList())
 			{
-				Collect(child, includeInactive, found);
+				if (includeInactive || child.gameObject.activeSelf)
+				{
+					Collect(child, includeInactive, found);
+				}
 			}
 		}
 
