@@ -63,6 +63,14 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.SetInt("CreatedStagedTifosList", 1);
 	}
 
+	/// <summary>Only for a test: a new run whose stand-in store sells, where the player buys the pack.</summary>
+	protected void BuyPack()
+	{
+		NewRun();
+		UnityEngine.Purchasing.UnityPurchasing.TestStoreSells("$1.99");
+		IAPManager.Instance().BeginPurchase(IAPManager.PackId);
+	}
+
 	/// <summary>Starts the services that the Splash scene holds, without leaving the current scene.</summary>
 	protected static void StartServices()
 	{

@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing and .Security), a billing service that is not
 // rebuilt: the store initializes the listener, gives no prices, declines every purchase and
-// restores nothing. Only a test's own call to TestStoreSells makes it sell; the receipts it then
+// restores nothing. Only a test's own call to TestStoreSells makes a store sell; the receipts it then
 // issues are the only ones its validator accepts. The tangle classes hold no key.
 using System;
 using System.Collections.Generic;
@@ -151,27 +151,31 @@ namespace UnityEngine.Purchasing
 
 	public static class UnityPurchasing
 	{
-		internal static bool sells;
+		static string testPrice;
 		internal static readonly HashSet<string> issuedReceipts = new HashSet<string>();
 
-		/// <summary>For a test's own call only: lets the stand-in store sell from now on.</summary>
-		public static void TestStoreSells(bool sell)
+		/// <summary>
+		/// For a test's own call only: a store set up after this sells at that price (null: unpaid).
+		/// </summary>
+		public static void TestStoreSells(string price)
 		{
-			sells = sell;
+			testPrice = price;
 		}
 
 		internal static void ResetState()
 		{
-			sells = false;
+			testPrice = null;
 			issuedReceipts.Clear();
 		}
 
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
-			Store store = new Store(listener);
+			Store store = new Store(listener, testPrice != null);
 			foreach (string id in builder.productIds)
 			{
-				store.products.all.Add(new Product(id));
+				Product product = new Product(id);
+				product.metadata.localizedPriceString = testPrice ?? string.Empty;
+				store.products.all.Add(product);
 			}
 			listener.OnInitialized(store, store);
 		}
@@ -179,10 +183,12 @@ namespace UnityEngine.Purchasing
 		sealed class Store : IStoreController, IExtensionProvider, IAppleExtensions
 		{
 			readonly IStoreListener listener;
+			readonly bool sells;
 
-			public Store(IStoreListener listener)
+			public Store(IStoreListener listener, bool sells)
 			{
 				this.listener = listener;
+				this.sells = sells;
 			}
 
 			public ProductCollection products { get; } = new ProductCollection();
