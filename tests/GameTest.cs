@@ -68,6 +68,7 @@ public abstract class GameTest : IDisposable
 	{
 		NewRun();
 		UnityEngine.Purchasing.UnityPurchasing.TestStoreSells("$1.99");
+		StartServices();
 		IAPManager.Instance().BeginPurchase(IAPManager.PackId);
 	}
 
