@@ -69,6 +69,8 @@ public abstract class GameTest : IDisposable
 		NewRun();
 		UnityEngine.Purchasing.UnityPurchasing.TestStoreSells("$1.99");
 		StartServices();
+		IAPManager.Instance();
+		Player.Frame();
 		IAPManager.Instance().BeginPurchase(IAPManager.PackId);
 	}
 

@@ -177,12 +177,26 @@ namespace UnityEngine.Purchasing
 				product.metadata.localizedPriceString = testPrice ?? string.Empty;
 				store.products.all.Add(product);
 			}
-			listener.OnInitialized(store, store);
+			GameObject go = new GameObject("Unity Purchasing");
+			Object.DontDestroyOnLoad(go);
+			go.AddComponent<Initializer>().store = store;
+		}
+
+		/// <summary>The store answers on the next frame, as the real one answers later.</summary>
+		sealed class Initializer : MonoBehaviour
+		{
+			internal Store store;
+
+			void Update()
+			{
+				store.listener.OnInitialized(store, store);
+				Destroy(gameObject);
+			}
 		}
 
 		sealed class Store : IStoreController, IExtensionProvider, IAppleExtensions
 		{
-			readonly IStoreListener listener;
+			internal readonly IStoreListener listener;
 			readonly bool sells;
 
 			public Store(IStoreListener listener, bool sells)
