@@ -15,9 +15,9 @@ public class TifoRate : MonoBehaviour {
 
         /// <summary>
         /// Static so the search scene can pass the caption in through Setup before this scene
-        /// starts.
+        /// starts; empty for the views that do not come from the search.
         /// </summary>
-        private static string caption;
+        private static string caption = string.Empty;
 
         private string tifoId;
 

@@ -16,6 +16,8 @@ public abstract class GameTest : IDisposable
 	protected readonly Dictionary<int, Action> SceneBuilders = new Dictionary<int, Action>();
 	protected MainMenu Menu;
 	protected StandEditor Editor;
+	protected TifoView View;
+	protected MyTifos MyTifos;
 	protected Text LoadingText;
 	protected readonly List<string> SceneLoads = new List<string>();
 
@@ -24,6 +26,9 @@ public abstract class GameTest : IDisposable
 		SceneBuilders[Scenes.MainMenu] = () => Menu = StartScenes.BuildMainMenu();
 		SceneBuilders[Scenes.LoadingScreen] = BuildLoadingScreen;
 		SceneBuilders[Scenes.StandEditor] = () => Editor = EditorScenes.BuildStandEditor();
+		SceneBuilders[Scenes.TifoViewX90] = () => View = ViewScenes.BuildView(StandSize.X90);
+		SceneBuilders[Scenes.TifoViewX162] = () => View = ViewScenes.BuildView(StandSize.X162);
+		SceneBuilders[Scenes.MyTifos] = () => MyTifos = ViewScenes.BuildMyTifos();
 		NewRun();
 	}
 
@@ -34,6 +39,7 @@ public abstract class GameTest : IDisposable
 		Player.SetDataFolders(DataPath, Path.Combine(DataPath, "StreamingAssets"));
 		StartScenes.RegisterPrefabs();
 		EditorScenes.RegisterStandEditorPrefabs();
+		ViewScenes.RegisterViewPrefabs();
 		SceneManager.sceneLoaded += (scene, mode) =>
 		{
 			SceneLoads.Add(scene.buildIndex + " " + mode);
