@@ -118,4 +118,110 @@ public class TifoViewTests : GameTest
 		Assert.Same(view.editSprite, view.saveEditButton.image.sprite);
 		Assert.True(view.deleteButton.activeSelf);
 	}
+
+	static string ImagePath(string name)
+	{
+		return FileManager.GetImagePath(name);
+	}
+
+	/// <summary>Saves the staged tifo of that size into My Tifos with a small image.</summary>
+	static void SaveWithImage(StandSize size, string name)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(ImagePath(name)));
+		FileManager.SaveTextureAsPNG(new Texture2D(64, 36), ImagePath(name));
+		new TifoDataManager(false).SaveNewTifo(name, size);
+	}
+
+	[Fact]
+	public void ATifoIsSavedSharedDeletedAndEdited()
+	{
+		StartServices();
+		new TifoDataManager(false).SaveEditingTifo(MakeTifo(StandSize.X162));
+		TifoView.Setup(Scenes.StandEditor);
+		TifoView view = Play(StandSize.X162);
+		view.SaveTifo();
+		Player.RunFor(2.2f);
+		Text result = view.saveResultPanel.transform.GetChild(0).GetComponent<Text>();
+		Assert.Equal("Tifo saved!", result.text);
+		Assert.True(view.saveResultPanel.activeSelf);
+		Player.RunFor(1f);
+		Assert.False(view.saveResultPanel.activeSelf);
+		string image = new TifoDataManager(false).GetImageNames()[0];
+		Assert.Equal(640, FileManager.LoadPNGAsTexture(ImagePath(image)).width);
+
+		for (int i = 2; i <= 9; i++)
+		{
+			SaveWithImage(StandSize.X90, i + ".png");
+		}
+		view.SaveTifo();
+		Player.RunFor(2.2f);
+		Assert.Equal("No tifo slots left! Delete a tifo to save!", result.text);
+
+		view.ShareTifo();
+		Player.RunFor(2.2f);
+		Assert.Equal("I just made a tifo on Tifos World! #tifosworld", view.nativeShare.LastMessage);
+		Assert.True(File.Exists(view.nativeShare.LastFilePath));
+		Assert.Contains("event: My Tifos Share", GoogleAnalyticsV4.Hits);
+
+		TifoView.Setup(Scenes.MyTifos, 0);
+		view = Play(StandSize.X162);
+		Assert.Same(view.editSprite, view.saveEditButton.image.sprite);
+		Assert.True(view.deleteButton.activeSelf);
+		view.Delete();
+		Assert.True(view.confirmPopUp.activeSelf);
+		view.ConfirmDelete();
+		Assert.False(File.Exists(ImagePath(image)));
+		Assert.Equal(8, new TifoDataManager(false).GetImageNames().Count);
+		SceneLoads.Clear();
+		Player.Frame(2);
+		Assert.Equal(new[] { "4 Single", "5 Additive" }, SceneLoads);
+
+		TifoView.Setup(Scenes.MyTifos, 0);
+		view = Play(StandSize.X90);
+		view.EditTifo();
+		Player.Frame(2);
+		Assert.Equal(Scenes.StandEditor, ActiveScene);
+		Assert.Equal(StandSize.X90, Editor.standManager.StandSize);
+		Assert.Equal("2.png", new TifoDataManager(false).GetImageNames()[0]);
+		Assert.Equal("2.png", new TifoDataManager(false).GetStagedTifo(StandSize.X90).GetImageName());
+	}
+
+	[Fact]
+	public void MyTifosShowsTheSavedTifosAndOpensThem()
+	{
+		StartServices();
+		LaterLaunch();
+		StandSize[] sizes = { StandSize.X162, StandSize.X90, StandSize.X162 };
+		for (int i = 0; i < sizes.Length; i++)
+		{
+			new TifoDataManager(false).SaveEditingTifo(MakeTifo(sizes[i]));
+			SaveWithImage(sizes[i], i + ".png");
+		}
+		LoadingScreen.SetSceneToLoad(Scenes.MyTifos);
+		Scenes.LoadScene(Scenes.LoadingScreen);
+		Player.Frame(3);
+		Text progress = LoadingText;
+		Assert.False(MyTifos.canvas.activeSelf);
+		Assert.True(Player.RunUntil(() => MyTifos.canvas.activeSelf, 20));
+		Assert.Equal("67%", progress.text);
+		Assert.True(progress == null);
+		Button[] buttons = MyTifos.scrollRect.GetComponentsInChildren<Button>();
+		Assert.Equal(64, buttons[1].image.sprite.texture.width);
+		Assert.True(buttons[2].transform.GetChild(1).gameObject.activeSelf);
+		Assert.True(buttons[2].interactable);
+		Assert.False(buttons[3].interactable);
+		Assert.False(buttons[3].transform.GetChild(1).gameObject.activeSelf);
+
+		MyTifos.scrollRect.verticalNormalizedPosition = 0.3f;
+		MyTifos.ViewTifo(1);
+		Assert.Equal(1, UnityEngine.Advertisements.Advertisement.ShownCount);
+		TifoView view = Play(StandSize.X90);
+		Assert.Single(Fans(view, 0));
+		view.Back();
+		Assert.True(Player.RunUntil(() => MyTifos != null && MyTifos.canvas.activeSelf, 20));
+		Assert.Equal(0.3f, MyTifos.scrollRect.verticalNormalizedPosition);
+		MyTifos.Back();
+		Player.Frame(2);
+		Assert.Equal(Scenes.MainMenu, ActiveScene);
+	}
 }
