@@ -18,6 +18,8 @@ public abstract class GameTest : IDisposable
 	protected StandEditor Editor;
 	protected TifoView View;
 	protected MyTifos MyTifos;
+	protected TifoSearch Search;
+	protected TifoDownload Download;
 	protected Text LoadingText;
 	protected readonly List<string> SceneLoads = new List<string>();
 
@@ -29,6 +31,8 @@ public abstract class GameTest : IDisposable
 		SceneBuilders[Scenes.TifoViewX90] = () => View = ViewScenes.BuildView(StandSize.X90);
 		SceneBuilders[Scenes.TifoViewX162] = () => View = ViewScenes.BuildView(StandSize.X162);
 		SceneBuilders[Scenes.MyTifos] = () => MyTifos = ViewScenes.BuildMyTifos();
+		SceneBuilders[Scenes.TifoSearch] = () => Search = ViewScenes.BuildSearch();
+		SceneBuilders[Scenes.TifoDownload] = () => Download = ViewScenes.BuildDownload();
 		NewRun();
 	}
 
@@ -40,6 +44,7 @@ public abstract class GameTest : IDisposable
 		StartScenes.RegisterPrefabs();
 		EditorScenes.RegisterStandEditorPrefabs();
 		ViewScenes.RegisterViewPrefabs();
+		ViewScenes.RegisterSearchPrefabs();
 		SceneManager.sceneLoaded += (scene, mode) =>
 		{
 			SceneLoads.Add(scene.buildIndex + " " + mode);

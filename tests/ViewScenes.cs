@@ -125,6 +125,7 @@ public static class ViewScenes
 		upload.captionInput = UI(upload.uploadScreen, "Caption", typeof(InputField)).GetComponent<InputField>();
 		upload.leagueDropdown = Dropdown(upload.uploadScreen, "League");
 		upload.weekDropdown = Dropdown(upload.uploadScreen, "Week");
+		upload.weekDropdown.options.Add(new Dropdown.OptionData("Select week..."));
 		upload.tifoImage = UI(upload.uploadScreen, "Image", typeof(RawImage)).GetComponent<RawImage>();
 		view.tifoUpload = upload;
 
@@ -168,5 +169,56 @@ public static class ViewScenes
 		}
 		myTifos.adManager = myTifos.gameObject.AddComponent<AdManager>();
 		return myTifos;
+	}
+
+	public static void RegisterSearchPrefabs()
+	{
+		Player.Prefab("Tifo Search/Tifo Result Entry", () =>
+		{
+			GameObject row = EditorScenes.UI("Tifo Result Entry", typeof(Button));
+			TifoSearchResult result = row.AddComponent<TifoSearchResult>();
+			result.tifoImage = UI(row, "Image", typeof(RawImage)).GetComponent<RawImage>();
+			result.flagImage = UI(row, "Flag", typeof(Image)).GetComponent<Image>();
+			result.caption = UI(row, "Caption", typeof(Text)).GetComponent<Text>();
+			result.ratingIcon = UI(row, "Rating Icon", typeof(Image));
+			result.rating = UI(row, "Rating", typeof(Text)).GetComponent<Text>();
+			result.views = UI(row, "Views", typeof(Text)).GetComponent<Text>();
+			return row;
+		});
+	}
+
+	public static TifoSearch BuildSearch()
+	{
+		TifoSearch search = new GameObject("Tifo Search").AddComponent<TifoSearch>();
+		GameObject canvas = EditorScenes.UI("Canvas", typeof(Canvas));
+		search.scrollRect = EditorScenes.Column(canvas, "Results").GetComponent<ScrollRect>();
+		search.adManager = search.gameObject.AddComponent<AdManager>();
+		search.searchField = UI(canvas, "Search Field", typeof(InputField)).GetComponent<InputField>();
+		search.infoText = UI(canvas, "Info", typeof(Text)).GetComponent<Text>();
+		search.resultsHeader = UI(canvas, "Header");
+		search.resultsHeader.SetActive(false);
+		search.resultsTable = search.scrollRect.gameObject;
+		search.resultsTable.SetActive(false);
+		search.leagueDropdown = Dropdown(canvas, "League");
+		search.weekDropdown = Dropdown(canvas, "Week");
+		search.weekDropdown.options.Add(new Dropdown.OptionData("All weeks"));
+		search.sortRatingsButton = UI(canvas, "Sort Ratings", typeof(Image), typeof(Button)).GetComponent<Button>();
+		search.sortViewsButton = UI(canvas, "Sort Views", typeof(Image), typeof(Button)).GetComponent<Button>();
+		search.sortingSprites = new List<UnityEngine.Sprite>();
+		foreach (string sort in new[] { "None", "Up", "Down" })
+		{
+			search.sortingSprites.Add(Resources.Load<UnityEngine.Sprite>("Tifo Search/Sort " + sort));
+		}
+		search.clearSearchButton = UI(canvas, "Clear", typeof(Image), typeof(Button)).GetComponent<Button>();
+		search.updatePopUp = UI(canvas, "Update PopUp").AddComponent<UpdatePopUp>();
+		search.updatePopUp.gameObject.SetActive(false);
+		return search;
+	}
+
+	public static TifoDownload BuildDownload()
+	{
+		TifoDownload download = new GameObject("Tifo Download").AddComponent<TifoDownload>();
+		download.downloadText = UI(EditorScenes.UI("Canvas", typeof(Canvas)), "Text", typeof(Text)).GetComponent<Text>();
+		return download;
 	}
 }

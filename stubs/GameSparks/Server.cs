@@ -1,7 +1,7 @@
 // Stand-in for the game's GameSparks server, run in-process: device sign-in, image uploads into
 // the server's folder (file:// URLs), and the game's events (SaveTifo, SearchTifos, LoadTifo,
 // RateTifo, RegisterTifoView, ShouldRateTifo) worked out for real over what was uploaded. Answers
-// and messages are delivered on a frame, as the SDK does.
+// and messages are delivered on a later frame, as the SDK does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,7 +45,7 @@ namespace GameSparks
 		static readonly List<Record> records = new List<Record>();
 		static readonly Dictionary<string, string> uploads = new Dictionary<string, string>();
 		static readonly List<string> pendingUploads = new List<string>();
-		static readonly List<Action> deliveries = new List<Action>();
+		static readonly List<KeyValuePair<int, Action>> deliveries = new List<KeyValuePair<int, Action>>();
 		static string playerId;
 		static Pump pump;
 
@@ -83,7 +83,7 @@ namespace GameSparks
 
 		static void Deliver(Action delivery)
 		{
-			deliveries.Add(delivery);
+			deliveries.Add(new KeyValuePair<int, Action>(Time.frameCount, delivery));
 			if (pump == null)
 			{
 				GameObject go = new GameObject("GameSparks");
@@ -221,11 +221,11 @@ namespace GameSparks
 						Deliver(() => UploadCompleteMessage.Listener?.Invoke(message));
 					}
 				}
-				List<Action> due = deliveries.ToList();
-				deliveries.Clear();
-				foreach (Action delivery in due)
+				List<KeyValuePair<int, Action>> due = deliveries.Where(d => d.Key < Time.frameCount).ToList();
+				deliveries.RemoveAll(due.Contains);
+				foreach (KeyValuePair<int, Action> delivery in due)
 				{
-					delivery();
+					delivery.Value();
 				}
 			}
 		}
