@@ -81,11 +81,13 @@ public static class EditorScenes
 			}
 			return tabs;
 		});
+		Player.Prefab("shadow/Shadow", () => new GameObject("Shadow", typeof(SpriteRenderer)));
 		for (int character = 1; character <= StandEditor.numCharacters; character++)
 		{
 			foreach (BodyPartType part in Enum.GetValues(typeof(BodyPartType)))
+			foreach (bool full in new[] { true, false })
 			{
-				string path = CharacterBody.GetBodyPartPath(character, part.ToString());
+				string path = CharacterBody.GetBodyPartPath(character, part.ToString(), full);
 				Player.Prefab(path, () =>
 				{
 					GameObject go = UI(part.ToString(), typeof(Image));
@@ -274,6 +276,34 @@ public static class EditorScenes
 		tabs.tabLeftSprite = Resources.Load<Sprite>("Stand Editor/Tab Left");
 		tabs.tabRightSprite = Resources.Load<Sprite>("Stand Editor/Tab Right");
 		editor.standTabs = tabs;
+		return editor;
+	}
+
+	/// <summary>The fan editor: a left column item per garment type, the right column and the colour columns.</summary>
+	public static FanEditor BuildFanEditor()
+	{
+		GameObject camera = new GameObject("Main Camera", typeof(Camera));
+		camera.tag = "MainCamera";
+		FanEditor editor = camera.AddComponent<FanEditor>();
+		GameObject canvas = UI("Canvas", typeof(Canvas));
+		editor.leftColumn = Column(canvas, "Garments", "Arrow");
+		BodyPartType[] garments = { BodyPartType.Hat, BodyPartType.Glasses, BodyPartType.Jacket, BodyPartType.Scarf, BodyPartType.Shirt, BodyPartType.Trouser };
+		for (int i = 0; i < garments.Length; i++)
+		{
+			GameObject item = UI(garments[i].ToString(), typeof(Image), typeof(Button));
+			item.transform.SetParent(editor.leftColumn.transform.GetChild(0), false);
+			item.transform.SetSiblingIndex(i);
+			GarmentButton button = item.AddComponent<GarmentButton>();
+			button.garmentType = garments[i];
+			button.SetButtonType(true, i);
+		}
+		editor.rightColumn = Column(canvas, "Variants", "End", "Arrow");
+		editor.rightColumn.SetActive(false);
+		editor.colorColumns = BuildColorColumns(canvas, ColorPurpose.Garment);
+		foreach (string name in new[] { "Save", "Cancel", "Delete", "Play" })
+		{
+			MenuButton(canvas, name);
+		}
 		return editor;
 	}
 }

@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
 	protected TifoView View;
 	protected MyTifos MyTifos;
 	protected TifoSearch Search;
+	protected FanEditor FanEditor;
 	protected TifoDownload Download;
 	protected Text LoadingText;
 	protected readonly List<string> SceneLoads = new List<string>();
@@ -31,6 +32,7 @@ public abstract class GameTest : IDisposable
 		SceneBuilders[Scenes.TifoViewX90] = () => View = ViewScenes.BuildView(StandSize.X90);
 		SceneBuilders[Scenes.TifoViewX162] = () => View = ViewScenes.BuildView(StandSize.X162);
 		SceneBuilders[Scenes.MyTifos] = () => MyTifos = ViewScenes.BuildMyTifos();
+		SceneBuilders[Scenes.FanEditor] = () => FanEditor = EditorScenes.BuildFanEditor();
 		SceneBuilders[Scenes.TifoSearch] = () => Search = ViewScenes.BuildSearch();
 		SceneBuilders[Scenes.TifoDownload] = () => Download = ViewScenes.BuildDownload();
 		NewRun();
