@@ -66,8 +66,8 @@ public class ColorColumns : MonoBehaviour {
 			Transform column = transform.GetChild(columnIndex);
 			if (clearChildren) {
 				// Old buttons are removed before rebuilding, otherwise each reload would append a
-				// second set.
-				StandEditor.ClearTransformChildren(column.GetChild(0));
+				// second set; the first child, the colour picker icon with its edit button, stays.
+				StandEditor.ClearTransformChildren(column.GetChild(0), 0, false);
 			}
 			LoadColorButtons(column, columnIndex);
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -304,6 +305,36 @@ public static class EditorScenes
 		{
 			MenuButton(canvas, name);
 		}
+		return editor;
+	}
+
+	static Dropdown OptionsDropdown(GameObject parent, string name, int count, UnityAction changed)
+	{
+		Dropdown dropdown = UIChild(parent, name, typeof(Dropdown)).GetComponent<Dropdown>();
+		dropdown.captionText = UIChild(dropdown.gameObject, "Label", typeof(Text)).GetComponent<Text>();
+		for (int i = 0; i < count; i++)
+		{
+			dropdown.options.Add(new Dropdown.OptionData(name + " " + i));
+		}
+		dropdown.onValueChanged.AddListener(value => changed());
+		return dropdown;
+	}
+
+	/// <summary>The banner editor: the preview area, the colour columns, the text field and the two dropdowns.</summary>
+	public static BannerEditor BuildBannerEditor()
+	{
+		GameObject camera = new GameObject("Main Camera", typeof(Camera));
+		camera.tag = "MainCamera";
+		BannerEditor editor = camera.AddComponent<BannerEditor>();
+		GameObject canvas = UI("Canvas", typeof(Canvas));
+		editor.bannerPreviewArea = new GameObject("Banner Preview");
+		editor.colorColumns = BuildColorColumns(canvas, ColorPurpose.Banner);
+		editor.fontDropdown = OptionsDropdown(canvas, "Font", 9, editor.OnFontDropdownValueChanged);
+		editor.textEffectDropdown = OptionsDropdown(canvas, "Text Effect", 5, editor.OnTextEffectDropdownValueChanged);
+		editor.inputField = UIChild(UIChild(canvas, "Text Area"), "Input", typeof(InputField)).GetComponent<InputField>();
+		editor.inputField.onEndEdit.AddListener(text => editor.OnInputFieldEndEdit());
+		MenuButton(canvas, "Save");
+		MenuButton(canvas, "Cancel");
 		return editor;
 	}
 }

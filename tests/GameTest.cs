@@ -20,6 +20,7 @@ public abstract class GameTest : IDisposable
 	protected MyTifos MyTifos;
 	protected TifoSearch Search;
 	protected FanEditor FanEditor;
+	protected BannerEditor BannerEditor;
 	protected TifoDownload Download;
 	protected Text LoadingText;
 	protected readonly List<string> SceneLoads = new List<string>();
@@ -33,6 +34,7 @@ public abstract class GameTest : IDisposable
 		SceneBuilders[Scenes.TifoViewX162] = () => View = ViewScenes.BuildView(StandSize.X162);
 		SceneBuilders[Scenes.MyTifos] = () => MyTifos = ViewScenes.BuildMyTifos();
 		SceneBuilders[Scenes.FanEditor] = () => FanEditor = EditorScenes.BuildFanEditor();
+		SceneBuilders[Scenes.BannerEditor] = () => BannerEditor = EditorScenes.BuildBannerEditor();
 		SceneBuilders[Scenes.TifoSearch] = () => Search = ViewScenes.BuildSearch();
 		SceneBuilders[Scenes.TifoDownload] = () => Download = ViewScenes.BuildDownload();
 		NewRun();

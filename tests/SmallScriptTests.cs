@@ -78,9 +78,21 @@ public class SmallScriptTests : GameTest
 		SecondsUntil(() => Camera.main.transform.position.x > 1.99f);
 		SecondsUntil(() => Camera.main.orthographicSize == 6f);
 
+		Scenes.LoadScene(Scenes.BannerEditor);
+		Player.Frame(2);
+		Assert.Equal(26f, Camera.main.orthographicSize);
+		Scenes.LoadScene(Scenes.FanEditor);
+		Player.Frame(2);
+		Transform model = GameObject.Find("Character").transform;
+		Assert.Equal(new Vector3(3.8f, -0.8f), model.position);
+		Assert.Equal(1.1f, model.localScale.x, 3);
+
 		Screen.width = 1350;
 		Screen.height = 1000;
 		Assert.False(ScreenSizeManager.IsTablet());
+		Scenes.LoadScene(Scenes.FanEditor);
+		Player.Frame(2);
+		Assert.Equal(new Vector3(4.4f, -0.8f), GameObject.Find("Character").transform.position);
 	}
 
 	static PyroBanner BuildPyroBanner()
