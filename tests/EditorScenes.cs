@@ -175,6 +175,14 @@ public static class EditorScenes
 		return go.GetComponent<Button>();
 	}
 
+	/// <summary>The scene's main camera, carrying the screen's script.</summary>
+	public static T MainCamera<T>() where T : Component
+	{
+		GameObject camera = new GameObject("Main Camera", typeof(Camera));
+		camera.tag = "MainCamera";
+		return camera.AddComponent<T>();
+	}
+
 	/// <summary>The colour columns: five columns of colour buttons and four separators, and the picker.</summary>
 	public static ColorColumns BuildColorColumns(GameObject canvas, ColorPurpose purpose)
 	{
@@ -209,9 +217,7 @@ public static class EditorScenes
 
 	public static StandEditor BuildStandEditor()
 	{
-		GameObject camera = new GameObject("Main Camera", typeof(Camera));
-		camera.tag = "MainCamera";
-		StandEditor editor = camera.AddComponent<StandEditor>();
+		StandEditor editor = MainCamera<StandEditor>();
 		GameObject canvas = UI("Canvas", typeof(Canvas));
 		editor.characterButton = MenuButton(canvas, "Fans");
 		editor.materialButton = MenuButton(canvas, "Materials");
@@ -283,9 +289,7 @@ public static class EditorScenes
 	/// <summary>The fan editor: a left column item per garment type, the right column and the colour columns.</summary>
 	public static FanEditor BuildFanEditor()
 	{
-		GameObject camera = new GameObject("Main Camera", typeof(Camera));
-		camera.tag = "MainCamera";
-		FanEditor editor = camera.AddComponent<FanEditor>();
+		FanEditor editor = MainCamera<FanEditor>();
 		GameObject canvas = UI("Canvas", typeof(Canvas));
 		editor.leftColumn = Column(canvas, "Garments", "Arrow");
 		BodyPartType[] garments = { BodyPartType.Hat, BodyPartType.Glasses, BodyPartType.Jacket, BodyPartType.Scarf, BodyPartType.Shirt, BodyPartType.Trouser };
@@ -323,9 +327,7 @@ public static class EditorScenes
 	/// <summary>The banner editor: the preview area, the colour columns, the text field and the two dropdowns.</summary>
 	public static BannerEditor BuildBannerEditor()
 	{
-		GameObject camera = new GameObject("Main Camera", typeof(Camera));
-		camera.tag = "MainCamera";
-		BannerEditor editor = camera.AddComponent<BannerEditor>();
+		BannerEditor editor = MainCamera<BannerEditor>();
 		GameObject canvas = UI("Canvas", typeof(Canvas));
 		editor.bannerPreviewArea = new GameObject("Banner Preview");
 		editor.colorColumns = BuildColorColumns(canvas, ColorPurpose.Banner);

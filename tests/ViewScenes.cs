@@ -94,11 +94,9 @@ public static class ViewScenes
 
 	public static TifoView BuildView(StandSize size)
 	{
-		GameObject camera = new GameObject("Main Camera", typeof(Camera));
-		camera.tag = "MainCamera";
 		TifoView view = new GameObject("Tifo View").AddComponent<TifoView>();
 		view.standSize = size;
-		view.audioListener = camera.AddComponent<AudioListener>();
+		view.audioListener = EditorScenes.MainCamera<AudioListener>();
 		GameObject canvas = EditorScenes.UI("Canvas", typeof(Canvas));
 		view.canvas = canvas;
 		view.rows = new List<GameObject>();
