@@ -229,8 +229,10 @@ public static class EditorScenes
 		editor.bannerButtonSpriteSelected = Resources.Load<Sprite>("Stand Editor/Banners Selected");
 		editor.animSpeedButtonSpriteSelected = Resources.Load<Sprite>("Stand Editor/Speed Selected");
 		editor.leftColumnCharacters = Column(canvas, "Fans Left", "Arrow");
+		UIChild(editor.leftColumnCharacters, "Random", typeof(Image), typeof(Button));
 		editor.rightColumnCharacters = Column(canvas, "Fans Right", "End");
 		editor.leftColumnMaterials = Column(canvas, "Materials Left", "Random", "Arrow");
+		UIChild(editor.leftColumnMaterials, "Random", typeof(Image), typeof(Button));
 		editor.middleColumnMaterials = Column(canvas, "Materials Middle", "Random", "Arrow");
 		editor.rightColumnMaterials = Column(canvas, "Materials Right", "Random", "Arrow");
 		editor.leftColumnBanners = Column(canvas, "Banners Left", "End", "Arrow");

@@ -21,6 +21,12 @@ namespace UnityEngine.Events
 		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 
+		/// <summary>Host side: whether a listener is the named method.</summary>
+		public bool Calls(string methodName)
+		{
+			return listeners.Exists(call => call.Method.Name == methodName);
+		}
+
 		public void Invoke()
 		{
 			foreach (UnityAction call in listeners.ToArray())

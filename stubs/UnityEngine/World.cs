@@ -453,6 +453,10 @@ namespace UnityEngine
 		internal static void UnloadScene(int index)
 		{
 			LoadedScenes.Remove(index);
+			if (index == ActiveSceneIndex && LoadedScenes.Count > 0)
+			{
+				ActiveSceneIndex = CurrentSceneIndex = LoadedScenes[0];
+			}
 			foreach (GameObject go in Objects.ToList())
 			{
 				if (go.transform.parent == null && go.sceneIndex == index && !go.keptOnLoad)
