@@ -151,7 +151,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool mute;
 		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot;
 
 		public void Play()
 		{
@@ -165,7 +164,6 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip clip)
 		{
-			lastOneShot = clip;
 		}
 	}
 

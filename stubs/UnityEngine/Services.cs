@@ -54,20 +54,10 @@ namespace UnityEngine
 		Escape = 27
 	}
 
-	public enum TouchPhase
-	{
-		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
-	}
-
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	/// <summary>Keys and touches are state the host sets; a key press lasts one frame.</summary>

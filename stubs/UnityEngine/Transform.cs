@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine.Transform and RectTransform: the hierarchy, positions (parent offset
 // and scale, rotation kept as state) and the UI layout values that the game sets and reads back.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform parentTransform;
@@ -155,11 +154,6 @@ namespace UnityEngine
 		public void SetAsLastSibling()
 		{
 			SetSiblingIndex(int.MaxValue);
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return new List<Transform>(children).GetEnumerator();
 		}
 	}
 
