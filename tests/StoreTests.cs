@@ -95,5 +95,12 @@ public class StoreTests : GameTest
 		ads.ShowAd(r => result = r);
 		Assert.Equal(ShowResult.Finished, result);
 		Assert.Equal(1, Advertisement.ShownCount);
+
+		BuyPack();
+		PlayerPrefs.SetInt("TifosViewed", 3);
+		OpenStandEditor(StandSize.X162).Play();
+		Player.Frame(2);
+		Assert.Equal(0, Advertisement.ShownCount);
+		Assert.Equal(3, PlayerPrefs.GetInt("TifosViewed"));
 	}
 }
