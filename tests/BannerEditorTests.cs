@@ -18,11 +18,6 @@ public class BannerEditorTests : GameTest
 		return editor.bannerPreviewArea.transform.GetChild(0).gameObject;
 	}
 
-	static ColorButton ColorIn(ColorColumns columns, int column, Color color)
-	{
-		return Array.Find(columns.transform.GetChild(column).GetComponentsInChildren<ColorButton>(), b => b.GetColor() == color);
-	}
-
 	static ColorButton[] Buttons(ColorColumns columns, int column)
 	{
 		return columns.transform.GetChild(column).GetComponentsInChildren<ColorButton>();

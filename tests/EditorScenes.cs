@@ -10,11 +10,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class EditorScenes
 {
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		return StartScenes.Child(parent, name, components);
-	}
-
 	public static GameObject UI(string name, params Type[] components)
 	{
 		GameObject go = new GameObject(name, typeof(RectTransform));

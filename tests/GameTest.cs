@@ -106,6 +106,35 @@ public abstract class GameTest : IDisposable
 		return Editor;
 	}
 
+	/// <summary>Loads a scene through the loading screen, as the game does, and runs frames.</summary>
+	protected static void LoadThroughLoadingScreen(int scene, int frames = 2)
+	{
+		LoadingScreen.SetSceneToLoad(scene);
+		Scenes.LoadScene(Scenes.LoadingScreen);
+		Player.Frame(frames);
+	}
+
+	/// <summary>Opens the tifo view for a stand through the loading screen and runs until the crowd is ready.</summary>
+	protected TifoView OpenView(StandSize size)
+	{
+		View = null;
+		LoadThroughLoadingScreen(size == StandSize.X90 ? Scenes.TifoViewX90 : Scenes.TifoViewX162, 0);
+		Assert.True(Player.RunUntil(() => View != null && View.canvas.activeSelf, 100));
+		return View;
+	}
+
+	/// <summary>The item at an index of a menu column, as StandEditor counts them.</summary>
+	protected static T Item<T>(GameObject column, int index)
+	{
+		return StandEditor.GetColumnChild(column, index).GetComponent<T>();
+	}
+
+	/// <summary>The colour button of that colour in a colour column.</summary>
+	protected static ColorButton ColorIn(ColorColumns columns, int column, Color color)
+	{
+		return Array.Find(columns.transform.GetChild(column).GetComponentsInChildren<ColorButton>(), b => b.GetColor() == color);
+	}
+
 	/// <summary>A component on an inactive object, for calling a handler outside its scene.</summary>
 	protected static T Inactive<T>() where T : Component
 	{

@@ -4,13 +4,6 @@ using Xunit;
 
 public class LoadingScreenTests : GameTest
 {
-	void LoadThroughLoadingScreen(int scene)
-	{
-		LoadingScreen.SetSceneToLoad(scene);
-		Scenes.LoadScene(Scenes.LoadingScreen);
-		Player.Frame(2);
-	}
-
 	[Fact]
 	public void ViewsAndMyTifosLoadUnderTheProgressText()
 	{

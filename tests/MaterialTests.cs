@@ -6,11 +6,6 @@ using Xunit;
 
 public class MaterialTests : GameTest
 {
-	static T Item<T>(GameObject column, int index)
-	{
-		return StandEditor.GetColumnChild(column, index).GetComponent<T>();
-	}
-
 	static MaterialButton Generic(StandEditor editor, MaterialType type)
 	{
 		return Item<MaterialButton>(editor.leftColumnMaterials, Array.IndexOf(StandEditor.availableMaterials, type));
@@ -176,11 +171,6 @@ public class MaterialTests : GameTest
 		editor = OpenStandEditor(StandSize.X162);
 		Assert.Equal("10", Stock(editor, MaterialType.FlareColor));
 		Assert.Equal("15", Stock(editor, MaterialType.SmokeCan));
-	}
-
-	static ColorButton ColorIn(ColorColumns columns, int column, Color color)
-	{
-		return Array.Find(columns.transform.GetChild(column).GetComponentsInChildren<ColorButton>(), b => b.GetColor() == color);
 	}
 
 	[Fact]

@@ -95,14 +95,10 @@ public class SmallScriptTests : GameTest
 		Assert.Equal(new Vector3(4.4f, -0.8f), GameObject.Find("Character").transform.position);
 	}
 
+	/// <summary>The view's pyro banner prefab, set to swing between 1 and 1.2 every 0.5 to 1 seconds.</summary>
 	static PyroBanner BuildPyroBanner()
 	{
-		GameObject root = new GameObject("Pyro Banner");
-		PyroBanner banner = root.AddComponent<PyroBanner>();
-		banner.canvas = StartScenes.Child(root, "Canvas", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
-		banner.bannerBaseImage = StartScenes.Child(banner.canvas.gameObject, "Base", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
-		banner.textFillImage = StartScenes.Child(banner.canvas.gameObject, "Fill", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
-		StartScenes.Child(banner.canvas.gameObject, "Text", typeof(RectTransform), typeof(Text));
+		PyroBanner banner = BannerEditor.LoadPyroBanner().GetComponent<PyroBanner>();
 		banner.initialColor = Color.red;
 		banner.initialTextFillColor = Color.black;
 		banner.targetTextFillColor = Color.white;

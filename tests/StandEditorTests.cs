@@ -9,11 +9,6 @@ public class StandEditorTests : GameTest
 		return seat.transform.GetChild(0).GetComponent<Text>().text;
 	}
 
-	static T Item<T>(GameObject column, int index)
-	{
-		return StandEditor.GetColumnChild(column, index).GetComponent<T>();
-	}
-
 	[Fact]
 	public void FansGoOnTheSelectedSeats()
 	{

@@ -33,16 +33,6 @@ public class TifoViewTests : GameTest
 		return new TifoData(seats, bottom, tifo.GetRailingData(true), AnimationSpeed.X1_25, size);
 	}
 
-	/// <summary>Opens the view through the loading screen and runs until the crowd is ready.</summary>
-	TifoView Play(StandSize size)
-	{
-		View = null;
-		LoadingScreen.SetSceneToLoad(size == StandSize.X90 ? Scenes.TifoViewX90 : Scenes.TifoViewX162);
-		Scenes.LoadScene(Scenes.LoadingScreen);
-		Assert.True(Player.RunUntil(() => View != null && View.canvas.activeSelf, 100));
-		return View;
-	}
-
 	static Character[] Fans(TifoView view, int row)
 	{
 		return view.rows[row].GetComponentsInChildren<Character>();
@@ -54,9 +44,7 @@ public class TifoViewTests : GameTest
 		StartServices();
 		new TifoDataManager(false).SaveEditingTifo(MakeTifo(StandSize.X162));
 		TifoView.Setup(Scenes.StandEditor);
-		LoadingScreen.SetSceneToLoad(Scenes.TifoViewX162);
-		Scenes.LoadScene(Scenes.LoadingScreen);
-		Player.Frame(4);
+		LoadThroughLoadingScreen(Scenes.TifoViewX162, 4);
 		Text progress = LoadingText;
 		Assert.False(View.canvas.activeSelf);
 		Assert.True(Player.RunUntil(() => View.canvas.activeSelf, 100));
@@ -109,7 +97,7 @@ public class TifoViewTests : GameTest
 		manager.SaveEditingTifo(MakeTifo(StandSize.X90));
 		manager.SaveNewTifo("x90.png", StandSize.X90);
 		TifoView.Setup(Scenes.MyTifos, 0);
-		TifoView view = Play(StandSize.X90);
+		TifoView view = OpenView(StandSize.X90);
 		Assert.Equal(6, view.rows.Count);
 		Assert.Single(Fans(view, 5));
 		Assert.Equal(-16.7f + 2.4f - 0.1f, Fans(view, 5)[0].transform.position.x, 3);
@@ -138,7 +126,7 @@ public class TifoViewTests : GameTest
 		StartServices();
 		new TifoDataManager(false).SaveEditingTifo(MakeTifo(StandSize.X162));
 		TifoView.Setup(Scenes.StandEditor);
-		TifoView view = Play(StandSize.X162);
+		TifoView view = OpenView(StandSize.X162);
 		view.SaveTifo();
 		Player.RunFor(2.2f);
 		Text result = view.saveResultPanel.transform.GetChild(0).GetComponent<Text>();
@@ -164,7 +152,7 @@ public class TifoViewTests : GameTest
 		Assert.Contains("event: My Tifos Share", GoogleAnalyticsV4.Hits);
 
 		TifoView.Setup(Scenes.MyTifos, 0);
-		view = Play(StandSize.X162);
+		view = OpenView(StandSize.X162);
 		Assert.Same(view.editSprite, view.saveEditButton.image.sprite);
 		Assert.True(view.deleteButton.activeSelf);
 		view.Delete();
@@ -177,7 +165,7 @@ public class TifoViewTests : GameTest
 		Assert.Equal(new[] { "4 Single", "5 Additive" }, SceneLoads);
 
 		TifoView.Setup(Scenes.MyTifos, 0);
-		view = Play(StandSize.X90);
+		view = OpenView(StandSize.X90);
 		view.EditTifo();
 		Player.Frame(2);
 		Assert.Equal(Scenes.StandEditor, ActiveScene);
@@ -197,9 +185,7 @@ public class TifoViewTests : GameTest
 			new TifoDataManager(false).SaveEditingTifo(MakeTifo(sizes[i]));
 			SaveWithImage(sizes[i], i + ".png");
 		}
-		LoadingScreen.SetSceneToLoad(Scenes.MyTifos);
-		Scenes.LoadScene(Scenes.LoadingScreen);
-		Player.Frame(3);
+		LoadThroughLoadingScreen(Scenes.MyTifos, 3);
 		Text progress = LoadingText;
 		Assert.False(MyTifos.canvas.activeSelf);
 		Assert.True(Player.RunUntil(() => MyTifos.canvas.activeSelf, 20));
@@ -215,7 +201,7 @@ public class TifoViewTests : GameTest
 		MyTifos.scrollRect.verticalNormalizedPosition = 0.3f;
 		MyTifos.ViewTifo(1);
 		Assert.Equal(1, UnityEngine.Advertisements.Advertisement.ShownCount);
-		TifoView view = Play(StandSize.X90);
+		TifoView view = OpenView(StandSize.X90);
 		Assert.Single(Fans(view, 0));
 		view.Back();
 		Assert.True(Player.RunUntil(() => MyTifos != null && MyTifos.canvas.activeSelf, 20));

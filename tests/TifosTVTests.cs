@@ -45,10 +45,7 @@ public class TifosTVTests : GameTest
 	{
 		new TifoDataManager(false).SaveEditingTifo(Tifo(3));
 		TifoView.Setup(Scenes.StandEditor);
-		LoadingScreen.SetSceneToLoad(Scenes.TifoViewX162);
-		Scenes.LoadScene(Scenes.LoadingScreen);
-		Assert.True(Player.RunUntil(() => View != null && View.canvas.activeSelf, 100));
-		View.UploadTifo();
+		OpenView(StandSize.X162).UploadTifo();
 		Player.RunFor(2.2f);
 		TifoUpload form = View.tifoUpload;
 		Assert.True(form.uploadScreen.activeSelf);
