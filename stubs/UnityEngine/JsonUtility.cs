@@ -64,8 +64,6 @@ namespace UnityEngine
 				JsonObjectContract contract = base.CreateObjectContract(objectType);
 				contract.DefaultCreator = () => CreateEmpty(objectType);
 				contract.DefaultCreatorNonPublic = false;
-				contract.CreatorParameters.Clear();
-				contract.OverrideCreator = null;
 				return contract;
 			}
 

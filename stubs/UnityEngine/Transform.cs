@@ -8,16 +8,13 @@ namespace UnityEngine
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform parentTransform;
-		Vector3 local;
-		Vector3 scale = Vector3.one;
-		Quaternion localRot = Quaternion.identity;
 
 		internal void CopyFrom(Transform other)
 		{
 			parentTransform = other.parentTransform;
-			local = other.local;
-			scale = other.scale;
-			localRot = other.localRot;
+			localPosition = other.localPosition;
+			localScale = other.localScale;
+			localRotation = other.localRotation;
 			children.AddRange(other.children);
 			foreach (Transform child in children)
 			{
@@ -45,39 +42,28 @@ namespace UnityEngine
 			get { return children.Count; }
 		}
 
-		public Vector3 localPosition
-		{
-			get { return local; }
-			set { local = value; }
-		}
+		public Vector3 localPosition { get; set; }
 
-		public Vector3 localScale
-		{
-			get { return scale; }
-			set { scale = value; }
-		}
+		public Vector3 localScale { get; set; } = Vector3.one;
+
+		public Quaternion localRotation { get; set; }
 
 		public Vector3 lossyScale
 		{
-			get { return parentTransform == null ? scale : Vector3.Scale(parentTransform.lossyScale, scale); }
+			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
 		}
 
 		public Vector3 position
 		{
-			get { return parentTransform == null ? local : parentTransform.position + Vector3.Scale(parentTransform.lossyScale, local); }
-			set { local = parentTransform == null ? value : Vector3.Unscale(value - parentTransform.position, parentTransform.lossyScale); }
+			get { return parentTransform == null ? localPosition : parentTransform.position + Vector3.Scale(parentTransform.lossyScale, localPosition); }
+			set { localPosition = parentTransform == null ? value : Vector3.Unscale(value - parentTransform.position, parentTransform.lossyScale); }
 		}
 
-		public Quaternion localRotation
-		{
-			get { return localRot; }
-			set { localRot = value; }
-		}
-
+		/// <summary>Rotation is state only, kept as the local rotation.</summary>
 		public Quaternion rotation
 		{
-			get { return localRot; }
-			set { localRot = value; }
+			get { return localRotation; }
+			set { localRotation = value; }
 		}
 
 		public void SetParent(Transform newParent)
@@ -106,7 +92,7 @@ namespace UnityEngine
 			if (worldPositionStays)
 			{
 				position = world;
-				scale = newParent == null ? worldScale : Vector3.Unscale(worldScale, newParent.lossyScale);
+				localScale = newParent == null ? worldScale : Vector3.Unscale(worldScale, newParent.lossyScale);
 			}
 			World.ActiveChanged(gameObject, wasActive);
 		}
