@@ -72,9 +72,8 @@ public class MyTifos : MonoBehaviour
 
             LoadTifoImage(i, imageName);
 
-            // Progress is reported before the increment. With 4 images it reads 0, 0.25, 0.5, 0.75
-            // and never 1.
-            float progress = (float)i / tifoImageNames.Count;
+            // Progress is reported after each image, so the last one reads 1.
+            float progress = (float)(i + 1) / tifoImageNames.Count;
 
             TifoView.SetLoadingProgress(progress);
 

@@ -102,8 +102,8 @@ public class TifoView : MonoBehaviour {
 			}
 			saveEditButton.GetComponent<Image>().sprite = isSaveButton ? saveSprite : editSprite;
 		}
-		// Upload stays hidden for every load location.
-		uploadButton.SetActive(false);
+		// Upload is offered for the player's own tifos (staged or saved), not for downloaded ones.
+		uploadButton.SetActive(tifoLoadLocation != TifoLoadLocation.Downloaded);
 	}
 
 	public static void Setup (int _previousScreen, int _tifoIndex) {

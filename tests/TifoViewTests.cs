@@ -189,7 +189,7 @@ public class TifoViewTests : GameTest
 		Text progress = LoadingText;
 		Assert.False(MyTifos.canvas.activeSelf);
 		Assert.True(Player.RunUntil(() => MyTifos.canvas.activeSelf, 20));
-		Assert.Equal("67%", progress.text);
+		Assert.Equal("100%", progress.text);
 		Assert.True(progress == null);
 		Button[] buttons = MyTifos.scrollRect.GetComponentsInChildren<Button>();
 		Assert.Equal(64, buttons[1].image.sprite.texture.width);

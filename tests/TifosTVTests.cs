@@ -45,7 +45,8 @@ public class TifosTVTests : GameTest
 	{
 		new TifoDataManager(false).SaveEditingTifo(Tifo(3));
 		TifoView.Setup(Scenes.StandEditor);
-		OpenView(StandSize.X162).UploadTifo();
+		Assert.True(OpenView(StandSize.X162).uploadButton.activeSelf);
+		View.UploadTifo();
 		Player.RunFor(2.2f);
 		TifoUpload form = View.tifoUpload;
 		Assert.True(form.uploadScreen.activeSelf);
@@ -153,6 +154,7 @@ public class TifosTVTests : GameTest
 		Assert.True(Player.RunUntil(() => View != null && View.canvas.activeSelf, 100));
 		Assert.Equal(5, View.rows[0].GetComponentsInChildren<Character>().Length);
 		Assert.False(View.saveEditButton.gameObject.activeSelf);
+		Assert.False(View.uploadButton.activeSelf);
 		Assert.Equal(1, DownloadedCount);
 		Assert.Equal("1", Row("wand").views.text);
 
