@@ -129,15 +129,10 @@ public class StandEditor : MonoBehaviour
 
 	/// <summary>
 	/// Resets the per-stand stock counts before loading. Tab switches to the current stand return
-	/// early, which also leaves the counts zeroed.
+	/// early, which leaves the counts as they are.
 	/// </summary>
 	public void LoadStand(StandSize _standSize, bool calledByTabButton = false)
 	{
-		flaresAssigned = 0;
-		smokeCansAssigned = 0;
-		smallFlagsAssigned = 0;
-		handBannersAssigned = 0;
-
 		if (calledByTabButton)
 		{
 			if (_standSize == standManager.StandSize)
@@ -150,6 +145,11 @@ public class StandEditor : MonoBehaviour
 			// replaces it.
 			standManager.SaveTifoData();
 		}
+
+		flaresAssigned = 0;
+		smokeCansAssigned = 0;
+		smallFlagsAssigned = 0;
+		handBannersAssigned = 0;
 
 		standManager.LoadStand(_standSize);
 
@@ -1938,6 +1938,8 @@ public class StandEditor : MonoBehaviour
 			selectedBannerIndex = standManager.GetRailingData(false).GetPyroBannerIndex();
 			standManager.ColorRailing(true, -1);
 			standManager.ColorRailing(false, -1);
+			// The pyro banner lives on the bottom railing, so that railing is selected.
+			SetSelectedRailing(false, false);
 		}
 		else
 		{
@@ -2072,8 +2074,8 @@ public class StandEditor : MonoBehaviour
 	static void SetEditButtonActive(GameObject column, int itemIndex, bool isActive)
 	{
 		Transform randomSelectedItem = column.transform.GetChild(0);
-		// Indexes past the column's children are ignored.
-		if (randomSelectedItem.childCount > itemIndex)
+		// Indexes past the column's items, and children without an Edit button, are ignored.
+		if (randomSelectedItem.childCount > itemIndex && randomSelectedItem.GetChild(itemIndex).FindChild("Edit") != null)
 		{
 			randomSelectedItem.GetChild(itemIndex).FindChild("Edit").gameObject.SetActive(isActive);
 		}

@@ -130,12 +130,18 @@ public class BannerTests : GameTest
 		Assert.Equal("14", Array.Find(editor.leftColumnMaterials.GetComponentsInChildren<MaterialButton>(), b => b.materialType == MaterialType.SmokeCan).GetComponentInChildren<Text>().text);
 		editor.MaterialButtonUI();
 
+		editor.BannerButtonUI();
+		Player.Frame();
+		RailingTabs(editor)[1].Click();
+		editor.BannerButtonUI();
+		PickBanner(editor, BannerType.X1, 0);
 		seats[6, 3].SeatClicked();
 		Assert.Equal(ColorDataManager.BANNER_SELECTED_COLOR, seats[6, 17].GetComponent<Image>().color);
 		editor.BannerButtonUI();
 		Player.Frame();
 		Array.Find(editor.leftColumnBanners.GetComponentsInChildren<BannerButton>(), b => b.bannerType == BannerType.None).BannerClicked();
 		Assert.Empty(editor.standManager.GetRailingData(false).GetBanners());
+		Assert.Single(editor.standManager.GetRailingData(true).GetBanners());
 		Assert.Equal(MaterialType.None, seats[6, 8].GetSeatData().GetMaterial().GetMaterialType());
 		Assert.True(seats[6, 8].IsCharacterAssigned());
 	}

@@ -160,6 +160,10 @@ public class MaterialTests : GameTest
 		Assert.Equal("98", Stock(editor, MaterialType.SmallFlag));
 		Give(editor, Fans(editor, 3, 2), MaterialType.HandBanner, 0);
 		Assert.Equal("16", Stock(editor, MaterialType.HandBanner));
+		editor.standTabs.StandTabButtonTapped(1);
+		Assert.Equal("2", Stock(editor, MaterialType.FlareColor));
+		Give(editor, new List<Seat> { seats[10], seats[11], seats[0] }, MaterialType.FlareColor, 0);
+		Assert.Equal(MaterialType.Scarf, Shown(seats[0]));
 
 		editor.standTabs.StandTabButtonTapped(0);
 		editor.MaterialButtonUI();
@@ -169,7 +173,7 @@ public class MaterialTests : GameTest
 
 		BuyPack();
 		editor = OpenStandEditor(StandSize.X162);
-		Assert.Equal("10", Stock(editor, MaterialType.FlareColor));
+		Assert.Equal("8", Stock(editor, MaterialType.FlareColor));
 		Assert.Equal("15", Stock(editor, MaterialType.SmokeCan));
 	}
 
@@ -203,6 +207,11 @@ public class MaterialTests : GameTest
 		Item<MaterialButton>(editor.middleColumnMaterials, 1).MaterialClicked();
 		Assert.False(columns.gameObject.activeSelf);
 		Assert.Equal(new List<Color> { ColorDataManager.RED, ColorDataManager.GREEN }, new MaterialDataManager().GetMaterialData(MaterialType.Scarf, 1, 0).GetColors());
+		Item<MaterialButton>(editor.middleColumnMaterials, 1).transform.Find("Edit").GetComponent<EditButton>().Clicked();
+		Generic(editor, MaterialType.FlareColor).MaterialClicked();
+		Player.Frame();
+		Item<MaterialButton>(editor.middleColumnMaterials, 0).transform.Find("Edit").GetComponent<EditButton>().Clicked();
+		Assert.True(columns.gameObject.activeSelf);
 
 		Generic(editor, MaterialType.Scarf).MaterialClicked();
 		Player.Frame();
