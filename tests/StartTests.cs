@@ -11,7 +11,7 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void SplashStartsTheServicesThenTheMenuAndANotificationOpensTifosTV()
+	public void SplashStartsTheServicesThenTheMenu()
 	{
 		Player.Build(StartScenes.BuildSplash);
 		Player.Frame();
@@ -22,17 +22,6 @@ public class StartTests : GameTest
 		Player.RunFor(0.1f);
 		Assert.Equal(Scenes.MainMenu, ActiveScene);
 		Assert.Contains("screen: Main Menu", GoogleAnalyticsV4.Hits);
-
-		typeof(TifoSearch).GetField("searchString", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "old");
-		OneSignal.DeliverOpenedNotification(new OSNotificationOpenedResult());
-		Player.Frame();
-		Assert.Equal(Scenes.TifoSearch, ActiveScene);
-		Assert.Equal("", Static<TifoSearch>("searchString"));
-		Assert.Equal(0, Static<TifoSearch>("leagueValue"));
-		Assert.True((int)Static<TifoSearch>("weekValue") > 0);
-		Inactive<TifoSearch>().Back();
-		Player.Frame();
-		Assert.Equal(Scenes.MainMenu, ActiveScene);
 	}
 
 	[Fact]

@@ -128,6 +128,28 @@ public class TifosTVTests : GameTest
 		Assert.Equal("", Search.infoText.text);
 	}
 
+	[Fact]
+	public void ALaterLaunchFromANotificationListsThisWeeksTifos()
+	{
+		Scenes.LoadScene(Scenes.TifoSearch);
+		Player.Frame(2);
+		int thisWeek = int.Parse(Search.weekDropdown.options[1].text.Split(' ')[1]);
+		Upload(Tifo(1), "ES", "This week", thisWeek);
+		Upload(Tifo(2), "IT", "Another week", thisWeek - 1);
+
+		NewRun();
+		Player.Build(StartScenes.BuildSplash);
+		Player.Frame();
+		OneSignal.DeliverOpenedNotification(new OSNotificationOpenedResult());
+		Player.Frame(4);
+		Assert.Equal(Scenes.TifoSearch, ActiveScene);
+		TifoSearchResult[] rows = Search.scrollRect.content.GetComponentsInChildren<TifoSearchResult>();
+		Assert.Equal(new[] { "This week" }, System.Array.ConvertAll(rows, r => r.caption.text.Trim()));
+		Search.Back();
+		Player.Frame();
+		Assert.Equal(Scenes.MainMenu, ActiveScene);
+	}
+
 	TifoSearchResult Row(string caption)
 	{
 		Scenes.LoadScene(Scenes.TifoSearch);

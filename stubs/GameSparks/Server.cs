@@ -1,7 +1,8 @@
 // Stand-in for the game's GameSparks server, run in-process: device sign-in, image uploads into
 // the server's folder (file:// URLs), and the game's events (SaveTifo, SearchTifos, LoadTifo,
 // RateTifo, RegisterTifoView, ShouldRateTifo) worked out for real over what was uploaded. Answers
-// and messages are delivered on a later frame, as the SDK does.
+// and messages are delivered on a later frame, as the SDK does. Its records, uploads and the
+// device's sign-in are kept in its folder under the data folder, so a later launch finds them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,9 +20,10 @@ namespace GameSparks
 		{
 			public string id;
 			public JObject fields;
-			public readonly Dictionary<string, int> ratings = new Dictionary<string, int>();
+			public Dictionary<string, int> ratings = new Dictionary<string, int>();
 			public long views;
 
+			[Newtonsoft.Json.JsonIgnore]
 			public double Average
 			{
 				get { return ratings.Count == 0 ? 0 : ratings.Values.Average(); }
@@ -42,32 +44,62 @@ namespace GameSparks
 			}
 		}
 
-		static readonly List<Record> records = new List<Record>();
-		static readonly Dictionary<string, string> uploads = new Dictionary<string, string>();
+		static List<Record> records;
+		static Dictionary<string, string> uploads;
 		static readonly List<string> pendingUploads = new List<string>();
 		static readonly List<KeyValuePair<int, Action>> deliveries = new List<KeyValuePair<int, Action>>();
 		static string playerId;
+		static string loadedFolder;
 		static Pump pump;
 
+		/// <summary>Whether this device signed in, on this launch or an earlier one.</summary>
 		internal static bool Authenticated
 		{
-			get { return playerId != null; }
+			get
+			{
+				Load();
+				return playerId != null;
+			}
 		}
 
-		/// <summary>A fresh server with no records, uploads or signed-in player.</summary>
+		/// <summary>A new launch: what the server keeps is read again from the data folder.</summary>
 		internal static void ResetState()
 		{
-			records.Clear();
-			uploads.Clear();
+			loadedFolder = null;
 			pendingUploads.Clear();
 			deliveries.Clear();
-			playerId = null;
 			UploadCompleteMessage.Listener = null;
 		}
 
 		static string Folder
 		{
 			get { return Path.Combine(Application.persistentDataPath, "GameSparksServer"); }
+		}
+
+		static string StateFile
+		{
+			get { return Path.Combine(Folder, "server.json"); }
+		}
+
+		/// <summary>Reads the records, uploads and signed-in device of the current data folder, once.</summary>
+		static void Load()
+		{
+			if (loadedFolder == Folder)
+			{
+				return;
+			}
+			loadedFolder = Folder;
+			JObject state = File.Exists(StateFile) ? JObject.Parse(File.ReadAllText(StateFile)) : new JObject();
+			playerId = (string)state["playerId"];
+			records = state["records"]?.ToObject<List<Record>>() ?? new List<Record>();
+			uploads = state["uploads"]?.ToObject<Dictionary<string, string>>() ?? new Dictionary<string, string>();
+		}
+
+		static void Save()
+		{
+			Directory.CreateDirectory(Folder);
+			JObject state = new JObject { ["playerId"] = playerId, ["records"] = JArray.FromObject(records), ["uploads"] = JObject.FromObject(uploads) };
+			File.WriteAllText(StateFile, state.ToString());
 		}
 
 		static string NewId()
@@ -77,7 +109,9 @@ namespace GameSparks
 
 		internal static void Send(JObject request, Action<JObject> callback)
 		{
+			Load();
 			JObject answer = Answer(request);
+			Save();
 			Deliver(() => callback(answer));
 		}
 
