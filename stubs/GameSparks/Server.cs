@@ -50,6 +50,7 @@ namespace GameSparks
 		static readonly List<KeyValuePair<int, Action>> deliveries = new List<KeyValuePair<int, Action>>();
 		static string playerId;
 		static string loadedFolder;
+		static bool unsaved;
 		static Pump pump;
 
 		/// <summary>Whether this device signed in, on this launch or an earlier one.</summary>
@@ -65,6 +66,10 @@ namespace GameSparks
 		/// <summary>A new launch: what the server keeps is read again from the data folder.</summary>
 		internal static void ResetState()
 		{
+			if (unsaved)
+			{
+				Save();
+			}
 			loadedFolder = null;
 			pendingUploads.Clear();
 			deliveries.Clear();
@@ -97,6 +102,7 @@ namespace GameSparks
 
 		static void Save()
 		{
+			unsaved = false;
 			Directory.CreateDirectory(Folder);
 			JObject state = new JObject { ["playerId"] = playerId, ["records"] = JArray.FromObject(records), ["uploads"] = JObject.FromObject(uploads) };
 			File.WriteAllText(StateFile, state.ToString());
@@ -111,7 +117,7 @@ namespace GameSparks
 		{
 			Load();
 			JObject answer = Answer(request);
-			Save();
+			unsaved = true;
 			Deliver(() => callback(answer));
 		}
 
@@ -241,11 +247,15 @@ namespace GameSparks
 			return result;
 		}
 
-		/// <summary>Runs each frame: delivers answers and reports uploads whose file has been written.</summary>
+		/// <summary>Runs each frame: saves what changed, delivers answers and reports uploads whose file has been written.</summary>
 		sealed class Pump : MonoBehaviour
 		{
 			void Update()
 			{
+				if (unsaved)
+				{
+					Save();
+				}
 				foreach (string uploadId in pendingUploads.ToList())
 				{
 					if (File.Exists(uploads[uploadId]))
