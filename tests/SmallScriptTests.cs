@@ -182,15 +182,5 @@ public class SmallScriptTests : GameTest
 		Assert.True(checker != null);
 		Assert.True(second == null);
 		Assert.False(checker.IsUpdateAvailable);
-
-		UpdatePopUp popUp = new GameObject("Update PopUp").AddComponent<UpdatePopUp>();
-		popUp.gameObject.SetActive(false);
-		popUp.Show();
-		popUp.UpdateButton();
-		Assert.True(popUp.gameObject.activeSelf);
-		Assert.Contains("market://details?id=com.example.fanchoreo", Player.OpenedUrls);
-		popUp.BackButton();
-		Player.Frame();
-		Assert.Equal(Scenes.MainMenu, ActiveScene);
 	}
 }

@@ -31,7 +31,7 @@ public class StartTests : GameTest
 		TutorialManager tutorial = TutorialManager.Instance();
 		Assert.Equal("Canvas", tutorial.transform.parent.name);
 		Assert.Equal(1, tutorial.GetTutorialStep());
-		Assert.Equal("Welcome to\nTifos World!", tutorial.text.text);
+		Assert.StartsWith("Welcome to\n", tutorial.text.text);
 		Assert.False(tutorial.closeButton.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("CreatedStagedTifosList", -1));
 

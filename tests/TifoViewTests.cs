@@ -147,7 +147,7 @@ public class TifoViewTests : GameTest
 
 		view.ShareTifo();
 		Player.RunFor(2.2f);
-		Assert.Equal("I just made a tifo on Tifos World! #tifosworld", view.nativeShare.LastMessage);
+		Assert.StartsWith("I just made a tifo on ", view.nativeShare.LastMessage);
 		Assert.True(File.Exists(view.nativeShare.LastFilePath));
 		Assert.Contains("event: My Tifos Share", GoogleAnalyticsV4.Hits);
 

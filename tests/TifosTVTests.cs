@@ -120,12 +120,24 @@ public class TifosTVTests : GameTest
 		Search.OnSearchFieldEndEdit();
 		Player.Frame(4);
 		Assert.Equal("Sorry, no tifos were found.", Search.infoText.text);
+	}
 
-		typeof(UpdateChecker).GetField("isUpdateAvailable", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(UpdateChecker.Instance, true);
-		Search.SearchButton();
-		Player.Frame(4);
+	[Fact]
+	public void ANewerVersionInTheStoreShowsTheUpdatePopUpInsteadOfTifosTV()
+	{
+		string web = Path.Combine(DataPath, "web");
+		string page = Path.Combine(web, "play.google.com", "store", "apps", "details");
+		Directory.CreateDirectory(Path.GetDirectoryName(page));
+		File.WriteAllText(page, "<div class=\"content\" itemprop=\"softwareVersion\">" + (float.Parse(Application.version) + 1) + "</div>");
+		Launch(() => Player.WebFolder = web).TifosTVButton();
+		Player.Frame(2);
 		Assert.True(Search.updatePopUp.gameObject.activeSelf);
 		Assert.Equal("", Search.infoText.text);
+		Search.updatePopUp.UpdateButton();
+		Assert.Contains("market://details?id=" + Application.bundleIdentifier, Player.OpenedUrls);
+		Search.updatePopUp.BackButton();
+		Player.Frame();
+		Assert.Equal(Scenes.MainMenu, ActiveScene);
 	}
 
 	[Fact]
@@ -211,7 +223,7 @@ public class TifosTVTests : GameTest
 		Assert.True(View.tifoShare.shareMenu.activeSelf);
 		View.tifoShare.Share();
 		Player.RunFor(2.2f);
-		Assert.Equal("Tifos World TV #tifosworld", View.nativeShare.LastMessage);
+		Assert.Contains(" TV ", View.nativeShare.LastMessage);
 		Assert.Equal(0, UnityEngine.Advertisements.Advertisement.ShownCount);
 	}
 

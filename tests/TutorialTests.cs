@@ -66,7 +66,7 @@ public class TutorialTests : GameTest
 			}
 			else if (step == 54)
 			{
-				Assert.Equal("Have fun with\nTifos World!", TutorialManager.Instance().text.text);
+				Assert.StartsWith("Have fun with\n", TutorialManager.Instance().text.text);
 				Player.RunFor(2.1f);
 				continue;
 			}

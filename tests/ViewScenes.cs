@@ -115,7 +115,7 @@ public static class ViewScenes
 		UI(canvas, "Back", typeof(Image), typeof(Button));
 		view.saveResultPanel = PanelWithText(canvas, "Result");
 		view.confirmPopUp = PanelWithText(canvas, "Confirm Delete");
-		view.tifosWorldBannerGO = UI(canvas, "Tifos World Banner", typeof(Image));
+		view.tifosWorldBannerGO = UI(canvas, "Banner", typeof(Image));
 		view.nativeShare = canvas.AddComponent<NativeShare>();
 
 		TifoUpload upload = canvas.AddComponent<TifoUpload>();

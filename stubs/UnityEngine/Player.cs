@@ -20,6 +20,9 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; internal set; }
 
+		/// <summary>The folder that stands in for web servers: an http(s) URL is read from its host/path file.</summary>
+		public static string WebFolder { get; set; }
+
 		internal static void ReportError(Exception e)
 		{
 			Errors.Add(e);
@@ -110,6 +113,7 @@ namespace UnityEngine
 			Errors.Clear();
 			OpenedUrls.Clear();
 			QuitRequested = false;
+			WebFolder = null;
 			Advertisements.Advertisement.Reset();
 			Purchasing.UnityPurchasing.ResetState();
 			GameSparks.Server.ResetState();

@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.WWW and WWWForm. A file:// URL is read; a form POST to a file:// URL
-// writes the form's file there. These machines have no network: any other URL ends with an error
-// and sends nothing.
+// writes the form's file there. These machines have no network: an http(s) URL is read from the
+// file <folder>/<host>/<path> of the web folder that the host sets on Player (Player.WebFolder),
+// its query ignored, as a stand-in for that web server; any other URL, or one with no such file,
+// ends with an error and sends nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,13 +29,13 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
-			if (!url.StartsWith("file://"))
+			string path = url.StartsWith("file://") ? new Uri(url).LocalPath : WebPath(url, form);
+			if (path == null)
 			{
 				error = "Cannot resolve destination host";
 			}
 			else
 			{
-				string path = new Uri(url).LocalPath;
 				try
 				{
 					if (form != null)
@@ -53,6 +55,18 @@ namespace UnityEngine
 				}
 			}
 			isDone = true;
+		}
+
+		/// <summary>The web folder's file for a GET of an http(s) URL; null when there is none.</summary>
+		static string WebPath(string url, WWWForm form)
+		{
+			if (Player.WebFolder == null || form != null || !url.StartsWith("http://") && !url.StartsWith("https://"))
+			{
+				return null;
+			}
+			Uri uri = new Uri(url);
+			string path = Path.Combine(Player.WebFolder, uri.Host, uri.AbsolutePath.TrimStart('/'));
+			return File.Exists(path) ? path : null;
 		}
 
 		public string url { get; private set; }
