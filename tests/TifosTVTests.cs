@@ -145,7 +145,9 @@ public class TifosTVTests : GameTest
 	{
 		Scenes.LoadScene(Scenes.TifoSearch);
 		Player.Frame(2);
-		int thisWeek = int.Parse(Search.weekDropdown.options[1].text.Split(' ')[1]);
+		// The newest week the search offers ("All weeks" comes first); 0 in the days of week 1
+		// before it shows, when the game lists every week.
+		int thisWeek = Search.weekDropdown.options.Count - 1;
 		Upload(Tifo(1), "ES", "This week", thisWeek);
 		Upload(Tifo(2), "IT", "Another week", thisWeek - 1);
 
@@ -156,7 +158,8 @@ public class TifosTVTests : GameTest
 		Player.Frame(4);
 		Assert.Equal(Scenes.TifoSearch, ActiveScene);
 		TifoSearchResult[] rows = Search.scrollRect.content.GetComponentsInChildren<TifoSearchResult>();
-		Assert.Equal(new[] { "This week" }, System.Array.ConvertAll(rows, r => r.caption.text.Trim()));
+		string[] listed = thisWeek == 0 ? new[] { "This week", "Another week" } : new[] { "This week" };
+		Assert.Equal(listed, System.Array.ConvertAll(rows, r => r.caption.text.Trim()));
 		Search.Back();
 		Player.Frame();
 		Assert.Equal(Scenes.MainMenu, ActiveScene);
