@@ -46,6 +46,7 @@ public class TifoData
 		railingData = new RailingData();
 		topRailingData = new RailingData();
 		animSpeed = AnimationSpeed.X1;
+		this.standSize = standSize;
 	}
 
 	/// <summary>

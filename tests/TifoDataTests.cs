@@ -46,6 +46,7 @@ public class TifoDataTests : GameTest
 	public void SavedTifosPersistUntilTheSlotsAreFull()
 	{
 		TifoDataManager editor = new TifoDataManager(false);
+		Assert.Equal(StandSize.X162, editor.GetStagedTifo(StandSize.X162).GetStandSize());
 		editor.SaveEditingTifo(MakeTifo());
 		Assert.Equal("Tifo saved!", editor.SaveNewTifo("first.png", StandSize.X162));
 
