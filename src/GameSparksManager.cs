@@ -70,7 +70,7 @@ public class GameSparksManager : MonoBehaviour
 	/// <summary>
 	/// Steps: get an upload URL, POST the PNG, and wait for UploadCompleteMessage. Only then is the
 	/// tifo data saved with that upload id, and onUploaded or onUploadedError fires from that last
-	/// step.
+	/// step; a failed URL request or POST fires onUploadedError at once.
 	/// </summary>
 	public void UploadTifo (Texture2D texture2d, TifoUploadData tifoUploadData, TifoUpload.OnUploadedDelegate onUploaded, TifoUpload.OnUploadedErrorDelegate onUploadedError) 
 	{
@@ -81,8 +81,15 @@ public class GameSparksManager : MonoBehaviour
 		new GetUploadUrlRequest ()
 			.Send ((response) => 
 				{
-					// The coroutine runs on this object, so it stops if this object is destroyed.
-					StartCoroutine(UploadImage(texture2d, response.Url));
+					if (!response.HasErrors) 
+					{
+						// The coroutine runs on this object, so it stops if this object is destroyed.
+						StartCoroutine(UploadImage(texture2d, response.Url));
+					}
+					else 
+					{
+						onTifoUploadedError();
+					}
 				}
 		);
 	}
@@ -123,6 +130,11 @@ public class GameSparksManager : MonoBehaviour
 		// POST Image Data
 		WWW w = new WWW(uploadUrl, form);
 		yield return w;  
+
+		if (!string.IsNullOrEmpty(w.error)) 
+		{
+			onTifoUploadedError();
+		}
 
 	}
 

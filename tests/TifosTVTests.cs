@@ -10,6 +10,10 @@ public class TifosTVTests : GameTest
 	{
 		LaterLaunch();
 		StartServices();
+	}
+
+	static void SignIn()
+	{
 		GameSparksManager.AuthenticateDevice();
 		Player.Frame();
 	}
@@ -24,9 +28,10 @@ public class TifosTVTests : GameTest
 		return tifo;
 	}
 
-	/// <summary>Uploads through GameSparksManager, as the upload form does, and waits for the server.</summary>
+	/// <summary>Signs in, uploads through GameSparksManager, as the upload form does, and waits for the server.</summary>
 	static void Upload(TifoData tifo, string league, string caption, int week)
 	{
+		SignIn();
 		bool done = false;
 		GameSparksManager.Instance.UploadTifo(new Texture2D(32, 18), new TifoUploadData(tifo, league, caption, week), () => done = true, null);
 		Assert.True(Player.RunUntil(() => done, 20));
@@ -61,6 +66,9 @@ public class TifosTVTests : GameTest
 		Text result = View.saveResultPanel.transform.GetChild(0).GetComponent<Text>();
 		Assert.Equal("Uploading...", result.text);
 		Assert.False(form.uploadScreen.activeSelf);
+		Assert.True(Player.RunUntil(() => result.text == "An error occured. Please try again", 20));
+		SignIn();
+		form.Upload();
 		Assert.True(Player.RunUntil(() => result.text == "Tifo uploaded!", 20));
 		List<TifoSearchResultData> found = Find("derby", "EN", 7);
 		Assert.Single(found);
