@@ -134,7 +134,7 @@ public class BannerDataManager
 				return 0;
 
 			case BannerType.X1:
-				return 5;
+				return 6;
 
 			case BannerType.X4:
 			case BannerType.X9:

@@ -74,10 +74,11 @@ public class BannerTests : GameTest
 		editor.BannerButtonUI();
 		PickBanner(editor, BannerType.X9, 0);
 		PickBanner(editor, BannerType.X9, 1);
-		Assert.Equal(new List<int> { 0, 9 }, Positions(editor, true));
+		PickBanner(editor, BannerType.X1, 6);
+		Assert.Equal(new List<int> { 0, 9, 18 }, Positions(editor, true));
 		editor.Back();
 		staged = new TifoDataManager(false).GetStagedTifo(StandSize.X162);
-		Assert.Equal(new List<int> { 0, 9 }, staged.GetRailingData(true).GetBanners().ConvertAll(b => b.GetPosition()));
+		Assert.Equal(new List<int> { 0, 9, 18 }, staged.GetRailingData(true).GetBanners().ConvertAll(b => b.GetPosition()));
 
 		editor = OpenStandEditor(StandSize.X90);
 		PickBanner(editor, BannerType.X17, 0);

@@ -59,7 +59,7 @@ public static class EditorScenes
 				Player.Prefab(path, () => MaterialButtonPrefab(type, i));
 			}
 		}
-		Dictionary<string, int> banners = new Dictionary<string, int> { ["None"] = 1, ["X1"] = 6, ["X4"] = 7, ["X9"] = 7, ["X17"] = 7, ["Pyro"] = 1 };
+		Dictionary<string, int> banners = new Dictionary<string, int> { ["None"] = 1, ["X1"] = 7, ["X4"] = 7, ["X9"] = 7, ["X17"] = 7, ["Pyro"] = 1 };
 		foreach (KeyValuePair<string, int> banner in banners)
 		{
 			for (int i = 0; i < banner.Value; i++)
