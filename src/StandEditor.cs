@@ -1449,12 +1449,11 @@ public class StandEditor : MonoBehaviour
 		int tifosViewed = PlayerPrefs.GetInt(tifosViewedKey, 1);
 		if (tifosViewed <= maxTifosBeforeAd)
 		{
-			PlayerPrefs.SetInt(tifosViewedKey, tifosViewed + 1);
+			PlayerPrefs.SetInt(tifosViewedKey, tifosViewed % maxTifosBeforeAd + 1);
 			PlayerPrefs.Save();
 
-			// The count starts at 1 and rises on every call until it passes 3, so only the third
-			// preview ever triggers an ad. After that the stored value stays at 4 and no ad is
-			// shown again.
+			// The count runs 1, 2, 3 and starts again at 1, so every third preview triggers an
+			// ad.
 			return tifosViewed == maxTifosBeforeAd;
 		}
 		return false;

@@ -95,6 +95,12 @@ public class StoreTests : GameTest
 		ads.ShowAd(r => result = r);
 		Assert.Equal(ShowResult.Finished, result);
 		Assert.Equal(1, Advertisement.ShownCount);
+		for (int i = 0; i < 3; i++)
+		{
+			OpenStandEditor(StandSize.X162).Play();
+			Player.Frame(2);
+		}
+		Assert.Equal(2, Advertisement.ShownCount);
 
 		BuyPack();
 		PlayerPrefs.SetInt("TifosViewed", 3);
