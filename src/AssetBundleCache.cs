@@ -62,7 +62,11 @@ public static class AssetBundleCache
 		if (assetBundles.TryGetValue(assetBundleName, out ab))
 		{
 			// Passing false unloads the bundle but leaves objects already loaded from it alive.
-			ab.Unload(false);
+			// A null entry from a failed load is only removed.
+			if (ab != null)
+			{
+				ab.Unload(false);
+			}
 			assetBundles.Remove(assetBundleName);
 		}
 	}

@@ -61,8 +61,12 @@ public class BannerEditor : MonoBehaviour
         ShowColorColumns();
         LoadBanner();
 
+        // Hidden widgets are still set from the data, since Save reads all three.
         if (bannerType == BannerType.X1)
         {
+            SetupInputField();
+            SetupFontDropdown();
+            SetupTextEffectDropdown();
             inputField.gameObject.SetActive(false);
             fontDropdown.gameObject.SetActive(false);
             textEffectDropdown.gameObject.SetActive(false);
@@ -70,6 +74,8 @@ public class BannerEditor : MonoBehaviour
         else if (bannerType == BannerType.Pyro)
         {
             SetupInputField();
+            SetupFontDropdown();
+            SetupTextEffectDropdown();
             fontDropdown.gameObject.SetActive(false);
             textEffectDropdown.gameObject.SetActive(false);
             // bannerGO only exists after LoadBanner, so this call must stay after it.
