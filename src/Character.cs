@@ -729,9 +729,9 @@ public class Character : MonoBehaviour
 
 		for (int i = 0; i < bodyParts.Count; i++)
 		{
-			// Indices start at 1, leaving local order 0 and 1 free for the smoke can's smoke and
+			// Indices start at 2, leaving local order 0 and 1 free for the smoke can's smoke and
 			// can.
-			CreateBodyPartGO(bodyParts[i], i + 1);
+			CreateBodyPartGO(bodyParts[i], i + 2);
 		}
 	}
 

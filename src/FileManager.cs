@@ -22,10 +22,10 @@ public class FileManager
 		if (File.Exists(filePath))
 		{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(filePath, FileMode.Open);
-			object objectData = bf.Deserialize(file);
-			file.Close();
-			return objectData;
+			using (FileStream file = File.Open(filePath, FileMode.Open))
+			{
+				return bf.Deserialize(file);
+			}
 		}
 		return null;
 	}

@@ -553,7 +553,7 @@ public class TifoView : MonoBehaviour {
 					AssetBundleCache.UnloadAssetBundle(assetBundleName);
 					if (materialType == MaterialType.HandBanner) {
 						string noneAssetBundleName = Character.GetAssetBundleName(i + 1, MaterialType.None, true);
-						AssetBundleCache.LoadAssetBundle(noneAssetBundleName);
+						AssetBundleCache.UnloadAssetBundle(noneAssetBundleName);
 					}
 				}
 				float progress = (float) (i * materialTypes.Length + j + 1) / (float) (characterArray.Length * materialTypes.Length);

@@ -48,10 +48,13 @@ public class UpdateChecker : MonoBehaviour {
         /* the following methods read the ios / android version of the app from the app store and compare it with the game's version. */
         private void CheckForAndroidAppUpdate(WWW www) {
                 // Reads the version from the store page's HTML by the markers around it; if the
-                // markup changes, the markers are not found.
+                // markup changes, the markers are not found and no update is shown.
                 string beforeVersion = "<div class=\"content\" itemprop=\"softwareVersion\">";
                 string afterVersion = "</div>";
                 int beforeIndex = www.text.IndexOf(beforeVersion);
+                if (beforeIndex < 0) {
+                        return;
+                }
                 string version = www.text.Substring(beforeIndex + beforeVersion.Length);
                 int afterIndex = version.IndexOf(afterVersion);
                 string versionResult = version.Substring(0, afterIndex);
