@@ -61,31 +61,22 @@ public class BannerEditor : MonoBehaviour
         ShowColorColumns();
         LoadBanner();
 
-        // Hidden widgets are still set from the data, since Save reads all three.
+        // Every widget is set from the data, hidden ones too, since Save reads all three.
+        SetupInputField();
+        SetupFontDropdown();
+        SetupTextEffectDropdown();
         if (bannerType == BannerType.X1)
         {
-            SetupInputField();
-            SetupFontDropdown();
-            SetupTextEffectDropdown();
             inputField.gameObject.SetActive(false);
             fontDropdown.gameObject.SetActive(false);
             textEffectDropdown.gameObject.SetActive(false);
         }
         else if (bannerType == BannerType.Pyro)
         {
-            SetupInputField();
-            SetupFontDropdown();
-            SetupTextEffectDropdown();
             fontDropdown.gameObject.SetActive(false);
             textEffectDropdown.gameObject.SetActive(false);
             // bannerGO only exists after LoadBanner, so this call must stay after it.
             bannerGO.GetComponent<PyroBanner>().Init(Camera.main, true);
-        }
-        else
-        {
-            SetupInputField();
-            SetupFontDropdown();
-            SetupTextEffectDropdown();
         }
 
         if (TutorialManager.IsActive())
