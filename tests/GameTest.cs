@@ -96,11 +96,11 @@ public abstract class GameTest : IDisposable
 		Player.Frame();
 	}
 
-	/// <summary>Opens the stand editor on a stand, coming from the given screen, and runs its Start.</summary>
-	protected StandEditor OpenStandEditor(StandSize size, int previousScreen = 1)
+	/// <summary>Opens the stand editor on a stand, coming from the main menu, and runs its Start.</summary>
+	protected StandEditor OpenStandEditor(StandSize size)
 	{
 		StandEditor.SetStandSize(size);
-		StandEditor.SetPreviousScreen(previousScreen);
+		StandEditor.SetPreviousScreen(Scenes.MainMenu);
 		Scenes.LoadScene(Scenes.StandEditor);
 		Player.Frame(2);
 		return Editor;

@@ -8,7 +8,7 @@ public class LoadingScreenTests : GameTest
 	public void ViewsAndMyTifosLoadUnderTheProgressText()
 	{
 		LoadThroughLoadingScreen(Scenes.MyTifos);
-		Assert.Equal(new[] { "4 Single", "5 Additive" }, SceneLoads);
+		Assert.Equal(new[] { Scenes.LoadingScreen + " Single", Scenes.MyTifos + " Additive" }, SceneLoads);
 		Assert.True(LoadingText.enabled);
 		LoadingScreen screen = LoadingScreen.Instance();
 		screen.SetProgress(0.005f);
@@ -24,14 +24,14 @@ public class LoadingScreenTests : GameTest
 		SceneLoads.Clear();
 		LoadThroughLoadingScreen(Scenes.TifoViewX90);
 		LoadThroughLoadingScreen(Scenes.TifoViewX162);
-		Assert.Equal(new[] { "4 Single", "8 Additive", "4 Single", "9 Additive" }, SceneLoads);
+		Assert.Equal(new[] { Scenes.LoadingScreen + " Single", Scenes.TifoViewX90 + " Additive", Scenes.LoadingScreen + " Single", Scenes.TifoViewX162 + " Additive" }, SceneLoads);
 	}
 
 	[Fact]
 	public void OtherScenesLoadDirectlyWithoutTheText()
 	{
 		LoadThroughLoadingScreen(Scenes.StandEditor);
-		Assert.Equal(new[] { "4 Single", "2 Single" }, SceneLoads);
+		Assert.Equal(new[] { Scenes.LoadingScreen + " Single", Scenes.StandEditor + " Single" }, SceneLoads);
 		Assert.False(LoadingText.enabled);
 	}
 

@@ -127,7 +127,7 @@ public class StandEditorTests : GameTest
 			SceneLoads.Clear();
 			previewEditor.Play();
 			Player.Frame(2);
-			Assert.Equal(new[] { "4 Single", (preview == 2 ? "8" : "9") + " Additive" }, SceneLoads);
+			Assert.Equal(new[] { Scenes.LoadingScreen + " Single", (preview == 2 ? Scenes.TifoViewX90 : Scenes.TifoViewX162) + " Additive" }, SceneLoads);
 			Assert.Equal(preview >= 3 ? 1 : 0, UnityEngine.Advertisements.Advertisement.ShownCount);
 		}
 

@@ -119,7 +119,7 @@ public class StartTests : GameTest
 		Launch().MyTifosButton();
 		SceneLoads.Clear();
 		Player.Frame(2);
-		Assert.Equal(new[] { "4 Single", "5 Additive" }, SceneLoads);
+		Assert.Equal(new[] { Scenes.LoadingScreen + " Single", Scenes.MyTifos + " Additive" }, SceneLoads);
 
 		Launch().StoreButton();
 		Player.Frame();

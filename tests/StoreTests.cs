@@ -84,7 +84,7 @@ public class StoreTests : GameTest
 		SceneLoads.Clear();
 		editor.Play();
 		Player.Frame(2);
-		Assert.Equal(new[] { "4 Single", "9 Additive" }, SceneLoads);
+		Assert.Equal(new[] { Scenes.LoadingScreen + " Single", Scenes.TifoViewX162 + " Additive" }, SceneLoads);
 		Assert.Equal(0, Advertisement.ShownCount);
 
 		new GameObject("Ads 1", typeof(UnityAdsInitializer));

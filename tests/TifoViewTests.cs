@@ -162,7 +162,7 @@ public class TifoViewTests : GameTest
 		Assert.Equal(8, new TifoDataManager(false).GetImageNames().Count);
 		SceneLoads.Clear();
 		Player.Frame(2);
-		Assert.Equal(new[] { "4 Single", "5 Additive" }, SceneLoads);
+		Assert.Equal(new[] { Scenes.LoadingScreen + " Single", Scenes.MyTifos + " Additive" }, SceneLoads);
 
 		TifoView.Setup(Scenes.MyTifos, 0);
 		view = OpenView(StandSize.X90);

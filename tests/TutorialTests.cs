@@ -78,7 +78,7 @@ public class TutorialTests : GameTest
 			Player.RunFor(0.2f);
 		}
 		Assert.Equal(54, steps.Count);
-		Assert.Equal(new List<int> { 3, 3, 3, 3 }, scenes.GetRange(5, 4));
+		Assert.Equal(new List<int> { Scenes.FanEditor, Scenes.FanEditor, Scenes.FanEditor, Scenes.FanEditor }, scenes.GetRange(5, 4));
 		Assert.Equal(Scenes.BannerEditor, scenes[38]);
 		Assert.Equal(Scenes.TifoViewX162, scenes[53]);
 		Assert.False(TutorialManager.IsActive());
